@@ -1,0 +1,19 @@
+/*
+ * Common shape of every Facebook result: error text, parsed dictionary, raw text and a cancel
+ * flag.
+ */
+using System.Collections.Generic;
+
+namespace Facebook.Unity
+{
+    public interface IResult
+    {
+        string Error { get; }
+
+        IDictionary<string, object> ResultDictionary { get; }
+
+        string RawResult { get; }
+
+        bool Cancelled { get; }
+    }
+}

@@ -12,6 +12,7 @@ public class GUI2D : MonoBehaviour
 	{
 		none,
 		garage,
+		menu = garage,
 		options,
 		credits,
 		shop,
@@ -1010,7 +1011,7 @@ public class GUI2D : MonoBehaviour
 		}
 	}
 
-	public IEnumerator ShowYesNoGUI(string desc, string btnYes, string btnNo, Action actionYes, Action actionNo)
+	public IEnumerator ShowYesNoGUI(string desc, string btnYes, string btnNo, Action actionYes, Action actionNo = null)
 	{
 		if (yesNoGUI != null)
 		{

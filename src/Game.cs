@@ -79,7 +79,7 @@ public class Game : MonoBehaviour {
 
 		if (!WasDeviceSent)
 		{
-			PluginManager.analytics.TrackEvent(eEvent.DeviceInfo, new Dictionary<string, string>{{"model", SystemInfo.deviceModel}});
+			PluginManager.analytics.TrackEvent(eEvent.DeviceModel, new Dictionary<string, string>{{"model", SystemInfo.deviceModel}});
 			WasDeviceSent = true;
 		}
 
@@ -167,7 +167,7 @@ public class Game : MonoBehaviour {
 		PluginManager.analytics.TrackEvent(eEvent.IAPBought, analPars);
 
 		// Every product except these three is consumed so that it can be bought again.
-		if (iap != eIAP.DoubleCash_NC && iap != eIAP.NoThanks && iap != eIAP.Premium_NC)
+		if (iap != eIAP.DoubleCash_NC && iap != eIAP.NoAds_NC && iap != eIAP.Premium_NC)
 		{
 			PluginManager.iap.ConsumeProduct(iap);
 		}
@@ -319,7 +319,7 @@ public class Game : MonoBehaviour {
 			}
 			// Single-player races are frozen and put behind the pause menu unless a revive is
 			// running.
-			if (User.GameMode != eGameMode.Multiplayer && GUI2D.Instance.GetHUD()!=null && GUI2D.Instance.GetHUD().hudState == GUIHUD.eHUDState.sRace && GUI2D.Instance.GetHUD().IsReviveInProgress == false) {
+			if (User.GameMode != eGameMode.Multiplayer && GUI2D.Instance.GetHUD()!=null && GUI2D.Instance.GetHUD().hudState == 1 && GUI2D.Instance.GetHUD().IsReviveInProgress == false) {
 				BikeController.Instance.Pause(true);
 				GUI2D.Instance.CloseGUI(GUI2D.Instance.GetHUD());
 				GUI2D.Instance.OpenGUI(GUI2D.eID.pause, GUI2D.eID.garage, GUI2D.eID.hud);
@@ -385,7 +385,7 @@ public class Game : MonoBehaviour {
 		// Clears earlier reminders so that repeated pauses don't stack duplicates.
 		PluginManager.core.ClearLocalNotifications();
 		
-		float time = User.GetRechargeCountdown();
+		float time = (float)User.GetRechargeCountdown();
 		// The running countdown already covers one life, and each further missing life adds 300.
 		// For example, with 3 lives and a countdown of 120, missingLives is 2 and time is 120 +
 		// 600 = 720.

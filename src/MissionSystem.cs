@@ -672,7 +672,7 @@ public class MissionSystem : MonoBehaviour
 		ingameParams = p;
 	}
 
-	public static void OnEvent(eType type, float param, bool isAddition = true)
+	public static void OnEvent(eType type, float param = 1f, bool isAddition = true)
 	{
 		if (User.GameMode != eGameMode.Multiplayer)
 		{

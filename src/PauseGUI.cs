@@ -105,7 +105,7 @@ public class PauseGUI : GUI_Base {
 		HUD.needCounter = false;
 		BikeController.Instance.Pause(false);
 		SoundManager.Instance.PlayMusic(false);
-		SoundManager.Instance.PlayAmbient(RoadGenerator.Instance.levelData.LevelType == eLevel.TropicalStorm ? SoundManager.eAmbientType.Forest : SoundManager.eAmbientType.Desert);
+		SoundManager.Instance.PlayAmbient(RoadGenerator.Instance.levelData.LevelType == eLevel.TropicalStorm ? SoundManager.eAmbientType.Storm : SoundManager.eAmbientType.Normal);
 
         if (this.initialControlType != User.ControlType)
         {

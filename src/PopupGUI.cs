@@ -8,6 +8,7 @@ public class PopupGUI : GUI_Base {
 	
 	public TextMesh txt_desc;
 	public GameObject[] goTypes;
+	public static class eType { public const int ok = 1; }
 	
 	#region Public Methods
 	

@@ -154,6 +154,7 @@ public enum eEvent
 public enum eGameMode
 {
     Normal = 0,
+    OneWay = 0,
     Reverse = 1,
     Police = 2,
     Multiplayer = 3

@@ -2,6 +2,9 @@ using System;
 using System.IO;
 using UnityEngine;
 
+// The engine is one static world: tests never run side by side.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 // A fresh engine and a fresh save file for each test.
 public static class TestSupport
 {
@@ -11,6 +14,3 @@ public static class TestSupport
 		Engine.Reset();
 	}
 }
-
-// The engine is one static world: tests never run side by side.
-[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]

@@ -139,6 +139,8 @@ namespace UnityEngine
 		public void Apply() { }
 	}
 
+	public class Cubemap : Texture { }
+
 	public enum RenderTextureFormat { Default, ARGB32 }
 
 	public class RenderTexture : Texture
@@ -208,6 +210,7 @@ namespace UnityEngine
 		public string name;
 		public float speed = 1f;
 		public float time;
+		public float length = 1f;
 	}
 
 	// keeps its clips' states (the host names them), plays nothing
@@ -216,6 +219,15 @@ namespace UnityEngine
 		bool playing;
 		public List<AnimationState> states = new List<AnimationState>();
 		public int GetClipCount() { return states.Count; }
+		public AnimationState this[string name]
+		{
+			get
+			{
+				AnimationState s = states.Find(x => x.name == name);
+				if (s == null) states.Add(s = new AnimationState { name = name });
+				return s;
+			}
+		}
 		public IEnumerator GetEnumerator() { return states.GetEnumerator(); }
 		public bool isPlaying { get { return playing; } }
 		public bool Play() { playing = true; return true; }

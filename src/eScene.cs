@@ -1,0 +1,6 @@
+public enum eScene
+{
+	Splash,
+	Garage,
+	Game
+}

@@ -1,0 +1,23 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class PlayerTests
+{
+	// A first launch: the splash, then the starter-bike screen; picking a bike opens the garage.
+	[Fact]
+	public void FirstLaunchPicksAStarterBikeAndOpensTheGarage()
+	{
+		TestSupport.FreshEngine();
+		User.LoadData();
+		Player.Launch();
+		Player.WaitForScreen(60f);
+		Engine.Run(0.5f);
+		Assert.IsType<StartBikeSelectGUI>(Player.OpenScreens().Single());
+
+		Assert.Null(Player.Tap("btn_select"));
+		Engine.Run(0.5f);
+		Assert.Contains(Player.OpenScreens(), s => s is GarageGUI);
+		Assert.True(User.IsBikeOwned((eBike)User.SelectedBike));
+	}
+}

@@ -12,7 +12,7 @@ using UnityEngine;
 public static class Player
 {
 	const float Settle = 0.5f;
-	static bool quit;
+	static bool quit, background;
 
 	public static void Main(string[] args)
 	{
@@ -32,7 +32,8 @@ public static class Player
 			if (line.Length == 0 || line.StartsWith("#")) continue;
 			Console.WriteLine("> " + line);
 			if (!Command(line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries))) continue;
-			Engine.Run(Settle);
+			// an app in the background gets no frames
+			if (!background) Engine.Run(Settle);
 			Console.WriteLine(Describe());
 		}
 	}
@@ -60,8 +61,8 @@ public static class Player
 			case "hold": if (c.Length == 3 && Number(c[2], out f)) return Report(Hold(c[1], f)); break;
 			case "tilt": if (c.Length == 2 && Number(c[1], out f)) { Input.acceleration = new Vector3(f, 0f, 0f); return true; } break;
 			case "wait": if (c.Length == 2 && Number(c[1], out f)) { Engine.Run(f); return true; } break;
-			case "pause": Engine.SendApplicationFocus(false); Engine.SendApplicationPause(true); return true;
-			case "resume": Engine.SendApplicationPause(false); Engine.SendApplicationFocus(true); return true;
+			case "pause": background = true; Engine.SendApplicationFocus(false); Engine.SendApplicationPause(true); return true;
+			case "resume": background = false; Engine.SendApplicationPause(false); Engine.SendApplicationFocus(true); return true;
 			case "quit": quit = true; return false;
 		}
 		Console.WriteLine("commands: tap NAME | hold NAME SECONDS | tilt X | wait SECONDS | pause | resume | quit");
@@ -157,6 +158,16 @@ public static class Player
 			s.Append("  ").Append(screen.GetType().Name).AppendLine(screen.gameObject.activeInHierarchy ? "" : " (hidden)");
 			foreach (string t in texts) s.Append("    ").AppendLine(t);
 			if (buttons.Count > 0) s.Append("    buttons: ").AppendLine(string.Join(" ", buttons));
+		}
+		// the race's 3D view: where the bike is and the traffic ahead of it
+		BikeController bike = BikeController.Instance;
+		if (bike != null)
+		{
+			Vector3 p = bike.transform.position;
+			var ahead = UnityEngine.Object.FindObjectsOfType<Car>().Where(c => c.transform.position.z > p.z - 3f).OrderBy(c => c.transform.position.z).Take(4)
+				.Select(c => c.carType + " +" + Mathf.RoundToInt(c.transform.position.z - p.z) + "m x " + c.transform.position.x.ToString("0.0"));
+			s.Append("  road: bike x ").Append(p.x.ToString("0.0")).Append(", speed ").Append(Mathf.RoundToInt(bike.currentSpeed))
+				.Append("; ahead: ").AppendLine(ahead.Any() ? string.Join(", ", ahead) : "no traffic");
 		}
 		s.Append("  cash ").Append(User.Cash).Append("  lives ").Append(User.Lives).Append("/").Append(User.USER_MAX_LIVES);
 		return s.ToString();

@@ -121,7 +121,7 @@ public class CoreAdapterGP: ICoreAdapter
 
     //------------------------------------------------------------------------
 
-    void ClearLocalNotifications() 
+    override public void ClearLocalNotifications() 
     {
         string notif = PlayerPrefs.GetString("LN", string.Empty);
         string[] ids = notif.Split(',');

@@ -10,14 +10,18 @@ public class PlayerTests
 	{
 		TestSupport.FreshEngine();
 		User.LoadData();
-		Player.Launch();
-		Player.WaitForScreen(60f);
-		Engine.Run(0.5f);
-		Assert.IsType<StartBikeSelectGUI>(Player.OpenScreens().Single());
+		try
+		{
+			Player.Launch();
+			Player.WaitForScreen(60f);
+			Engine.Run(0.5f);
+			Assert.IsType<StartBikeSelectGUI>(Player.OpenScreens().Single());
 
-		Assert.Null(Player.Tap("btn_select"));
-		Engine.Run(0.5f);
-		Assert.Contains(Player.OpenScreens(), s => s is GarageGUI);
-		Assert.True(User.IsBikeOwned((eBike)User.SelectedBike));
+			Assert.Null(Player.Tap("btn_select"));
+			Engine.Run(0.5f);
+			Assert.Contains(Player.OpenScreens(), s => s is GarageGUI);
+			Assert.True(User.IsBikeOwned((eBike)User.SelectedBike));
+		}
+		finally { Engine.SceneBuilder = null; }
 	}
 }

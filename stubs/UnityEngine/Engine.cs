@@ -72,7 +72,7 @@ namespace UnityEngine
 		// host: a fresh engine for a test
 		public static void Reset()
 		{
-			foreach (GameObject g in live.ToList()) { g.destroyed = true; foreach (Component c in g.components) c.destroyed = true; }
+			foreach (GameObject g in live.Where(g => g.transform.parent == null).ToList()) DestroyNow(g);
 			live.Clear(); coroutines.Clear(); toDestroy.Clear(); resources.Clear(); touching.Clear();
 			pendingLevel = -1; spots = 0; frameCount = 0;
 			Time.time = Time.realtimeSinceStartup = 0; Time.timeScale = 1; Time.deltaTime = FrameTime;

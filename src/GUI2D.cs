@@ -270,6 +270,7 @@ public class GUI2D : MonoBehaviour
 	public void OpenGUI(eID id, eID back = eID.none, eID next = eID.none)
 	{
 		Debug.Log("OPEN  -" + id);
+		if (id != eID.hud) ShowTopBarGUI();
 		switch (id)
 		{
 			case eID.garage:

@@ -337,7 +337,6 @@ public class GameLogic : MonoBehaviour
 		}
 
 		yield return GUI2D.Instance.StartCoroutine(GUI2D.Instance.CloseAll());
-		GUI2D.Instance.ShowTopBarGUI();
 		GUI2D.Instance.OpenGUI(missionMoved ? GUI2D.eID.mission_results : GUI2D.eID.results);
 	}
 
@@ -365,7 +364,6 @@ public class GameLogic : MonoBehaviour
 			yield return hud.StartCoroutine(hud.OnMultiplayerFinish(time));
 
 		yield return GUI2D.Instance.StartCoroutine(GUI2D.Instance.CloseAll());
-		GUI2D.Instance.ShowTopBarGUI();
 		GUI2D.Instance.OpenGUI(GUI2D.eID.multiplayer_results);
 	}
 }

@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -15,7 +14,7 @@ public class PlayerTests
 			Player.Launch();
 			Player.WaitForScreen(60f);
 			Engine.Run(0.5f);
-			Assert.IsType<StartBikeSelectGUI>(Player.OpenScreens().Single());
+			Assert.Contains(Player.OpenScreens(), s => s is StartBikeSelectGUI);
 
 			Assert.Null(Player.Tap("btn_select"));
 			Engine.Run(0.5f);

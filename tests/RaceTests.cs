@@ -17,6 +17,7 @@ public class RaceTests
 		User.HasDoubleCashIAP = false;
 		MissionSystem.missionParams = new float[3];
 		MissionSystem.OnResetLastMatchData();
+		MissionSystem.needToHandleLevelUp = false;
 		GhostData.ghostDatas = null;
 	}
 

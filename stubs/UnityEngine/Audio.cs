@@ -16,17 +16,13 @@ namespace UnityEngine
 		public float volume = 1f;
 		public float pitch = 1f;
 		public bool loop;
-		public bool mute;
 		public float time;
-		public Audio.AudioMixerGroup outputAudioMixerGroup;
 		public bool isPlaying { get { return playing; } }
 		public void Play() { playing = true; }
 		public void Stop() { playing = false; time = 0; }
 		public void Pause() { playing = false; }
 		public void UnPause() { playing = true; }
 		public float spatialBlend;
-		public void PlayOneShot(AudioClip c) { }
-		public void PlayOneShot(AudioClip c, float volumeScale) { }
 	}
 
 	public static class AudioListener
@@ -38,8 +34,6 @@ namespace UnityEngine
 
 namespace UnityEngine.Audio
 {
-	public class AudioMixerGroup : Object { }
-
 	public class AudioMixerSnapshot : Object
 	{
 		public void TransitionTo(float timeToReach) { }
@@ -50,7 +44,6 @@ namespace UnityEngine.Audio
 		readonly Dictionary<string, float> values = new Dictionary<string, float>();
 		readonly Dictionary<string, AudioMixerSnapshot> snapshots = new Dictionary<string, AudioMixerSnapshot>();
 		public bool SetFloat(string name, float value) { values[name] = value; return true; }
-		public bool GetFloat(string name, out float value) { return values.TryGetValue(name, out value); }
 		public void TransitionToSnapshots(AudioMixerSnapshot[] snapshots, float[] weights, float timeToReach) { }
 		public AudioMixerSnapshot FindSnapshot(string name)
 		{

@@ -80,7 +80,6 @@ namespace UnityEngine
 				if (awoken && go.activeInHierarchy) Engine.Send(this, value ? "OnEnable" : "OnDisable");
 			}
 		}
-		public bool isActiveAndEnabled { get { return _enabled && go.activeInHierarchy; } }
 		internal bool awoken, started;
 	}
 

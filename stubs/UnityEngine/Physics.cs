@@ -65,6 +65,5 @@ namespace UnityEngine
 	{
 		static readonly string[] layers = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "Traffic" };
 		public static int NameToLayer(string name) { return Array.IndexOf(layers, name); }
-		public static string LayerToName(int layer) { return layer >= 0 && layer < layers.Length ? layers[layer] : ""; }
 	}
 }

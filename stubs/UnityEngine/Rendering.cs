@@ -71,7 +71,6 @@ namespace UnityEngine
 			set { _shared = _own = value; }
 		}
 		public Material[] materials { get { return new[] { material }; } set { material = value.Length > 0 ? value[0] : null; } }
-		public Material[] sharedMaterials { get { return new[] { sharedMaterial }; } set { sharedMaterial = value.Length > 0 ? value[0] : null; } }
 		public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
 	}
 
@@ -110,12 +109,10 @@ namespace UnityEngine
 		public void SetFloat(string n, float f) { props[n] = f; }
 		public float GetFloat(string n) { return Get(n, 0f); }
 		public void SetVector(string n, Vector4 v) { props[n] = v; }
-		public Vector4 GetVector(string n) { return Get(n, Vector4.zero); }
 		public void SetTexture(string n, Texture t) { props[n] = t; }
 		public Texture GetTexture(string n) { return Get<Texture>(n, null); }
 		public void SetTextureOffset(string n, Vector2 o) { props[n + "_Offset"] = o; }
 		public Vector2 GetTextureOffset(string n) { return Get(n + "_Offset", Vector2.zero); }
-		public bool HasProperty(string n) { return true; }
 		public string[] shaderKeywords = new string[0];
 		public void EnableKeyword(string k) { if (Array.IndexOf(shaderKeywords, k) < 0) shaderKeywords = shaderKeywords.Concat(new[] { k }).ToArray(); }
 		public void DisableKeyword(string k) { shaderKeywords = shaderKeywords.Where(x => x != k).ToArray(); }
@@ -157,9 +154,6 @@ namespace UnityEngine
 		public static void ReleaseTemporary(RenderTexture t) { }
 		public bool Create() { return true; }
 		public void Release() { }
-		public bool IsCreated() { return true; }
-		public void DiscardContents() { }
-		public void MarkRestoreExpected() { }
 	}
 
 	public static class Graphics

@@ -40,12 +40,10 @@ namespace UnityEngine
 
 		public static Touch[] touches { get { return touchList.ToArray(); } }
 		public static int touchCount { get { return touchList.Count; } }
-		public static bool GetMouseButton(int b) { return buttons.Contains(b); }
 		public static bool GetMouseButtonDown(int b) { return buttons.Contains(b) && !lastButtons.Contains(b); }
 		public static bool GetMouseButtonUp(int b) { return !buttons.Contains(b) && lastButtons.Contains(b); }
 		public static bool GetKey(KeyCode k) { return keys.Contains(k); }
 		public static bool GetKeyDown(KeyCode k) { return keys.Contains(k) && !lastKeys.Contains(k); }
-		public static bool GetKeyUp(KeyCode k) { return !keys.Contains(k) && lastKeys.Contains(k); }
 
 		// host
 		public static void SetMouseButton(int b, bool down) { if (down) buttons.Add(b); else buttons.Remove(b); }
@@ -145,7 +143,6 @@ namespace UnityEngine
 		}
 
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { Values.Remove(key); Save(); }
 		public static void DeleteAll() { Values.Clear(); Save(); }
 		public static void SetInt(string key, int value) { Set(key, value); }
 		public static void SetFloat(string key, float value) { Set(key, value); }

@@ -60,7 +60,7 @@ public static class Player
 			case "tap": if (c.Length == 2) return Report(Tap(c[1])); break;
 			case "hold": if (c.Length == 3 && Number(c[2], out f)) return Report(Hold(c[1], f)); break;
 			case "tilt": if (c.Length == 2 && Number(c[1], out f)) { Input.acceleration = new Vector3(f, 0f, 0f); return true; } break;
-			case "wait": if (c.Length == 2 && Number(c[1], out f)) { Engine.Run(f); return true; } break;
+			case "wait": if (c.Length == 2 && Number(c[1], out f)) { if (background) Time.realtimeSinceStartup += f; else Engine.Run(f); return true; } break;
 			case "pause": background = true; Engine.SendApplicationFocus(false); Engine.SendApplicationPause(true); return true;
 			case "resume": background = false; Engine.SendApplicationPause(false); Engine.SendApplicationFocus(true); return true;
 			case "quit": quit = true; return false;
@@ -152,20 +152,23 @@ public static class Player
 				if (text != null && !string.IsNullOrEmpty(text.text) && Visible(text.transform))
 					texts.Add(part.Key + " \"" + text.text.Replace("\n", " / ") + "\"");
 				else if (button != null && Leaf(part.Key).StartsWith("btn", StringComparison.OrdinalIgnoreCase) && Visible(button)
-					&& button.GetComponents<BoxCollider2D>().All(b => b.enabled))
+					&& Physics2D.Raycast(button.position, Vector2.zero).transform == button)
 					buttons.Add(part.Key);
 			}
 			s.Append("  ").Append(screen.GetType().Name).AppendLine(screen.gameObject.activeInHierarchy ? "" : " (hidden)");
 			foreach (string t in texts) s.Append("    ").AppendLine(t);
 			if (buttons.Count > 0) s.Append("    buttons: ").AppendLine(string.Join(" ", buttons));
 		}
-		// the race's 3D view: where the bike is and the traffic ahead of it
+		// the race's 3D view: where the bike is and the traffic and roadblock barriers ahead of it
 		BikeController bike = BikeController.Instance;
 		if (bike != null)
 		{
 			Vector3 p = bike.transform.position;
-			var ahead = UnityEngine.Object.FindObjectsOfType<Car>().Where(c => c.transform.position.z > p.z - 3f).OrderBy(c => c.transform.position.z).Take(4)
-				.Select(c => c.carType + " +" + Mathf.RoundToInt(c.transform.position.z - p.z) + "m x " + c.transform.position.x.ToString("0.0"));
+			var things = UnityEngine.Object.FindObjectsOfType<Car>().Select(c => new KeyValuePair<string, Transform>(c.carType.ToString(), c.transform));
+			if (BarrierGenerator.Instance != null)
+				things = things.Concat(BarrierGenerator.Instance.barrierpool.GetActiveBarriers().Select(b => new KeyValuePair<string, Transform>("barrier", b.transform)));
+			var ahead = things.Where(c => c.Value.position.z > p.z - 3f).OrderBy(c => c.Value.position.z).Take(6)
+				.Select(c => c.Key + " +" + Mathf.RoundToInt(c.Value.position.z - p.z) + "m x " + c.Value.position.x.ToString("0.0"));
 			s.Append("  road: bike x ").Append(p.x.ToString("0.0")).Append(", speed ").Append(Mathf.RoundToInt(bike.currentSpeed))
 				.Append("; ahead: ").AppendLine(ahead.Any() ? string.Join(", ", ahead) : "no traffic");
 		}

@@ -118,6 +118,7 @@ public static class Scenes
 		RainRot rain = roads.rainDrops.AddComponent<RainRot>();
 		rain.dirLight = sun;
 		rain.lightning = Child(roads.rainDrops, "Lightning", Vector3.zero).AddComponent<MeshRenderer>();
+		rain.lightning.sharedMaterial = new Material((Shader)null) { name = "Lightning" };
 		roads.roadCurve = Child(road, "RoadCurve", Vector3.zero).AddComponent<RoadCurve>();
 		roads.curvingEnabled = true;
 		roads.waterMats = new[] { water };
@@ -224,7 +225,12 @@ public static class Scenes
 	static void GUIPrefabs(GUI2D gui)
 	{
 		foreach (var f in typeof(GUI2D).GetFields().Where(f => f.Name.StartsWith("p_") && typeof(GUI_Base).IsAssignableFrom(f.FieldType)))
+		{
+			// the shop's rows: one for each cash pack that it sells
+			Engine.PlaceholderArrayLength = f.FieldType == typeof(ShopGUI) ? ShopGUI.iapPackValues.Count : 4;
 			f.SetValue(gui, Engine.Prefab(f.FieldType, f.FieldType.Name));
+		}
+		Engine.PlaceholderArrayLength = 4;
 		GameObject shine = Asset("fx_YellowButtonShine");
 		gui.p_fxYellowButtonShine = shine.AddComponent<ParticleSystem>();
 		shine.AddComponent<AutoDestructParticleSystem>();
@@ -239,6 +245,21 @@ public static class Scenes
 		{
 			Asset("color", b.gameObject).AddComponent<MeshRenderer>();
 			Asset("active", b.gameObject);
+		}
+		foreach (MissionElement m in gui.p_MissionGUI.missions.Concat(gui.p_PauseGUI.missions))
+			Nest(m.goInProgress, m.btn_skip, m.txt_skip_price, m.txt_progress, m.txt_progress_max, m.pb_progress, m.pb_progress_lens);
+		foreach (MultiplayerPlayerInfoGUI p in new[] { gui.p_MultiplayerGUI.player1Info, gui.p_MultiplayerGUI.player2Info, gui.p_MultiplayerResultsGUI.playerInfo1, gui.p_MultiplayerResultsGUI.playerInfo2 })
+		{
+			Nest(p.go_winner, p.txt_cash);
+			Nest(p.go_loser, p.txt_cash_loser, p.btn_loser_video);
+			p.go_winner.SetActive(false);
+			p.go_loser.SetActive(false);
+		}
+		// a screen opened over another lies in front of it, and its background takes the taps that miss its buttons
+		foreach (GUI_Base over in new GUI_Base[] { gui.p_PopupGUI, gui.p_YesNoGUI, gui.p_NewBikeGUI, gui.p_MultiplayerUnlockedGUI, gui.p_MotorShareGUI, gui.p_GameModeGUI })
+		{
+			over.transform.position = Vector3.forward * -2f;
+			Asset("background", over.gameObject, Vector3.forward).AddComponent<BoxCollider2D>().size = new Vector2(Game.GetScreenWidth(), Game.GetScreenHeight()) * 2f;
 		}
 		ResultsGUI results = gui.p_ResultsGUI;
 		Nest(results.bikeUpgradeTutorial, new Component[] { results.btnBikeUpgradeTutorial }.Concat(results.upgradeTutorialIcons).ToArray());

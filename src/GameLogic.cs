@@ -351,6 +351,7 @@ public class GameLogic : MonoBehaviour
 		if (multiplayerResultData.localWin)
 		{
 			User.MultiplayerWins++;
+			MultiplayerVersusGUI.player1.wins = User.MultiplayerWins;
 			User.EarnCash(multiplayerResultData.winnerCash);
 			PluginManager.social.SubmitScore(eLeaderboard.MultiplayerWins, User.MultiplayerWins);
 		}

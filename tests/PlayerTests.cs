@@ -23,4 +23,35 @@ public class PlayerTests
 		}
 		finally { Engine.SceneBuilder = null; }
 	}
+
+	// Unlocking a bike early offers to share it: the offer covers the garage, so a tap on the garage's
+	// like-page button under it does nothing, and sharing the bike's picture pays $3,000.
+	[Fact]
+	public void SharingANewBikePaysAndTheOfferCoversTheGarage()
+	{
+		TestSupport.FreshEngine();
+		User.LoadData();
+		try
+		{
+			Player.Launch();
+			Player.WaitForScreen(60f);
+			Player.Tap("btn_select");
+			User.EarnCash(20000);
+			Player.Tap("btn_nextBike");
+			Player.Tap("btn_earlyUnlockBike");
+			Engine.Run(0.5f);
+			Assert.Contains(Player.OpenScreens(), s => s is MotorShareGUI);
+			Assert.Equal(0, User.Cash);
+
+			Assert.Null(Player.Tap("btn_facebookLike"));
+			Engine.Run(0.5f);
+			Assert.False(User.IsFacebookLiked);
+			Assert.Equal(0, User.Cash);
+
+			Assert.Null(Player.Tap("btn_share"));
+			Engine.Run(0.5f);
+			Assert.Equal(3000, User.Cash);
+		}
+		finally { Engine.SceneBuilder = null; GarageGUI._selectedBikeIdx = -1; }
+	}
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -98,6 +99,8 @@ public class RaceTests
 	public void MultiplayerFinishDecidesTheWinnerAgainstTheGhostsTime(float ghostTime, bool win)
 	{
 		StartMultiplayerRace().finishTime = ghostTime;
+		MultiplayerVersusGUI.player1.wins = User.MultiplayerWins;
+		MultiplayerVersusGUI.player1.rank = 1;
 		int cashBefore = User.Cash;
 		int winsBefore = User.MultiplayerWins;
 
@@ -112,7 +115,36 @@ public class RaceTests
 		Assert.Equal(win, result.localWin);
 		Assert.Equal(winsBefore + (win ? 1 : 0), User.MultiplayerWins);
 		Assert.Equal(cashBefore + (win ? result.winnerCash : 0), User.Cash);
-		Assert.NotNull(GUI2D.Instance.multiplayerResultsGUI);
+		Assert.Equal(User.MultiplayerWins.ToString(), GUI2D.Instance.multiplayerResultsGUI.playerInfo1.txt_wins.text);
+	}
+
+	// With no rewarded video ready, a crash offers a revive for cash to a rider who has that cash;
+	// taking it pays the price and the bike rides on.
+	[Theory]
+	[InlineData(600, true)]
+	[InlineData(400, false)]
+	public void CrashOffersReviveForCashWhenNoVideoIsReady(int cash, bool offered)
+	{
+		StartRace(eGameMode.Normal);
+		User.PlayCount = 5;
+		User.EarnCash(cash - User.Cash);
+		Environment.SetEnvironmentVariable("ADS_NO_VIDEO", "1");
+		try
+		{
+			Transform bike = BikeController.Instance.transform;
+			bike.position = new Vector3(10f, bike.position.y, bike.position.z);
+			Engine.Run(2.5f);
+			HUD hud = GUI2D.Instance.GetHUD();
+			Assert.Equal(offered, hud != null && hud.goReviveForCash.activeInHierarchy);
+			if (!offered) return;
+
+			Assert.Equal("$" + GameLogic.REVIVE_CASH_COST[0], hud.txt_reviveCash.text);
+			Assert.Null(Player.Tap("btnReviveCash"));
+			Engine.Run(3f);
+			Assert.Equal(cash - GameLogic.REVIVE_CASH_COST[0], User.Cash);
+			Assert.True(BikeController.Instance.currentSpeed > 0);
+		}
+		finally { Environment.SetEnvironmentVariable("ADS_NO_VIDEO", null); }
 	}
 
 	static string TrafficAfter(float seconds)

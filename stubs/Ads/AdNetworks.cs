@@ -1,7 +1,7 @@
 // Stand-in for the ad networks' SDKs: fullscreen ads, rewarded videos, the offerwall and the
 // more-games page. Nothing reaches a network and nothing is drawn. Prints one line a call.
 // Fullscreen ads are cached per network and location and a shown one is used up; a rewarded video
-// is always ready and plays to its end.
+// is ready and plays to its end, unless the environment variable ADS_NO_VIDEO is set: then none is ready.
 using System;
 using System.Collections.Generic;
 
@@ -35,8 +35,9 @@ namespace Ads
 
 		public static bool IsVideoReady(string network)
 		{
-			Console.WriteLine("[Ads] video ready " + network + ": true");
-			return true;
+			bool ready = string.IsNullOrEmpty(Environment.GetEnvironmentVariable("ADS_NO_VIDEO"));
+			Console.WriteLine("[Ads] video ready " + network + ": " + ready);
+			return ready;
 		}
 
 		public static void PlayVideo(string network, Action onFinished, Action onCancelled)

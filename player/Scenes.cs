@@ -224,13 +224,14 @@ public static class Scenes
 
 	static void GUIPrefabs(GUI2D gui)
 	{
+		int rows = Engine.PlaceholderArrayLength;
 		foreach (var f in typeof(GUI2D).GetFields().Where(f => f.Name.StartsWith("p_") && typeof(GUI_Base).IsAssignableFrom(f.FieldType)))
 		{
 			// the shop's rows: one for each cash pack that it sells
-			Engine.PlaceholderArrayLength = f.FieldType == typeof(ShopGUI) ? ShopGUI.iapPackValues.Count : 4;
+			Engine.PlaceholderArrayLength = f.FieldType == typeof(ShopGUI) ? ShopGUI.iapPackValues.Count : rows;
 			f.SetValue(gui, Engine.Prefab(f.FieldType, f.FieldType.Name));
 		}
-		Engine.PlaceholderArrayLength = 4;
+		Engine.PlaceholderArrayLength = rows;
 		GameObject shine = Asset("fx_YellowButtonShine");
 		gui.p_fxYellowButtonShine = shine.AddComponent<ParticleSystem>();
 		shine.AddComponent<AutoDestructParticleSystem>();

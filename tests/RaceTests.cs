@@ -44,11 +44,11 @@ public class RaceTests
 		return MultiplayerVersusGUI.selectedGhostData;
 	}
 
-	static void RideOffTheRoad()
+	static void RideOffTheRoad(float seconds = 10f)
 	{
 		Transform bike = BikeController.Instance.transform;
 		bike.position = new Vector3(10f, bike.position.y, bike.position.z);
-		Engine.Run(10f);
+		Engine.Run(seconds);
 	}
 
 	[Fact]
@@ -131,9 +131,7 @@ public class RaceTests
 		Environment.SetEnvironmentVariable("ADS_NO_VIDEO", "1");
 		try
 		{
-			Transform bike = BikeController.Instance.transform;
-			bike.position = new Vector3(10f, bike.position.y, bike.position.z);
-			Engine.Run(2.5f);
+			RideOffTheRoad(2.5f);
 			HUD hud = GUI2D.Instance.GetHUD();
 			Assert.Equal(offered, hud != null && hud.goReviveForCash.activeInHierarchy);
 			if (!offered) return;

@@ -173,6 +173,8 @@ public class CarGenerator : MonoBehaviour
             pos = distance + GameLogic.Instance.zzRandom.Range(MinD, MaxD) + 190;
         }
         lastCar = Spawn();
+        if (lastCar == null)
+            return;
         lastCar.isBackward = Backward;
         lastCar.transform.parent = transform;
         lastCar.transform.localPosition = new Vector3(0, 0, pos);

@@ -93,6 +93,8 @@ public class CarPool : MonoBehaviour
         Car car = null;
         if (User.GameMode == eGameMode.Police)
         {
+            if (deactivedCars.Count == 0)
+                return null;
             if (cop % BalanceTheGame.policeDensity[Mathf.Min(BalanceTheGame.policeDensity.Count - 1, GameLogic.GetPoliceLevel)] == 0)
             {
                 Car current = null;

@@ -226,7 +226,7 @@ public class GUI2D : MonoBehaviour
 			StartCoroutine(CloseMotorShareGUI());
 
 		if (gui is GameModeGUI)
-			StartCoroutine(CloseGameModeSelectorGUI());
+			StartCoroutine(CloseGameModeGUI());
 
 		if (gui is CreditsGUI)
 			StartCoroutine(CloseCreditsGUI());
@@ -406,7 +406,7 @@ public class GUI2D : MonoBehaviour
 		yield return Instance.StartCoroutine(ClosePopupGUI());
 		yield return Instance.StartCoroutine(CloseNewBikeGUI());
 		yield return Instance.StartCoroutine(CloseMotorShareGUI());
-		yield return Instance.StartCoroutine(CloseGameModeSelectorGUI());
+		yield return Instance.StartCoroutine(CloseGameModeGUI());
 		yield return Instance.StartCoroutine(CloseCreditsGUI());
 		yield return Instance.StartCoroutine(CloseYesNoGUI());
 		yield return Instance.StartCoroutine(CloseMissionGUI());

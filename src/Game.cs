@@ -409,7 +409,7 @@ public class Game : MonoBehaviour {
 		// state.
 		PluginManager.core.SendLocalNotification(60 * 60 * 24, 			Localization.Localize("NOTI_Day1"), CoreManager.eNotificationRepeatInterval.None);
 		PluginManager.core.SendLocalNotification(60 * 60 * 24 * 3, 			Localization.Localize("NOTI_Day2"), CoreManager.eNotificationRepeatInterval.None);
-		PluginManager.core.SendLocalNotification(604400, 			Localization.Localize("NOTI_Day3"), CoreManager.eNotificationRepeatInterval.None);
+		PluginManager.core.SendLocalNotification(60 * 60 * 24 * 7, 			Localization.Localize("NOTI_Day3"), CoreManager.eNotificationRepeatInterval.None);
 		
 		// We don't need to later clear local notifications because they are cleared every time the game is opened
 	}

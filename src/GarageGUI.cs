@@ -130,6 +130,7 @@ public class GarageGUI : GUI_Base
             }
         }
 
+        _selectedBikeIdx = -1;
         BikeDatas.datas.Sort(delegate (BikeData x, BikeData y) {
             if(x.Premium != y.Premium) {
                 return x.Premium.CompareTo(y.Premium);

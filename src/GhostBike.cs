@@ -55,7 +55,7 @@ public class GhostBike : MonoBehaviour
         Vector2 position1 = currentBpsIndex == 0 ? Vector2.zero : ghostData.bps[currentBpsIndex - 1].pos;
         Vector2 position2 = ghostData.bps[currentBpsIndex].pos;
         Vector2 position3 = ghostData.bps[currentBpsIndex + 1].pos;
-        Vector2 position4 = ghostData.bps[Mathf.Min(currentBpsIndex + 2, bpsCount - 3)].pos;
+        Vector2 position4 = ghostData.bps[Mathf.Min(currentBpsIndex + 2, bpsCount - 1)].pos;
 
         fullElapsedTime += Time.deltaTime;
 

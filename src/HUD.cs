@@ -149,6 +149,7 @@ public class HUD : GUI_Base
 
     int lastComboMult = -1;
     float lastDistance = -1;
+    int lastScore = -1;
 
     string param_highSpeedStr = string.Empty;
     string param_wheelieStr = string.Empty;
@@ -560,8 +561,9 @@ public class HUD : GUI_Base
 #region Public interface
     public void UpdateScores(int _score, int _distance, int _combo, int _comboMult, float _scoreMult, float _comboTimeT, float wheelieTime, float onComingTrafficTime, bool isPoliceChase)
     {
-        if (_score % 3 == 0)
+        if (lastScore != _score)
         {
+            lastScore = _score;
             txt_score.SetText(Util.FormatCash(_score));
         }
 
@@ -605,7 +607,7 @@ public class HUD : GUI_Base
         if (isPoliceChase)
         {
             Color c = rendSirenLightRed.material.color;
-            c.a = Mathf.Max(Mathf.Sin(Time.time * 20f) + 1f, 0);
+            c.a = Mathf.Max(Mathf.Sin(Time.time * 20f), 0);
             rendSirenLightRed.material.color = c;
 
             Color c2 = rendSirenLightBlue.material.color;

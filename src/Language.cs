@@ -68,7 +68,7 @@ public class Language
 				if (w.isPic)
 				{
 					Texture2D gameObject = (Texture2D)Resources.Load(language + "/" + w.val, typeof(Texture2D));
-                    textures.Add(w.key, gameObject);
+                    if (!textures.ContainsKey(w.key)) textures.Add(w.key, gameObject);
 				}
 			}
 		}

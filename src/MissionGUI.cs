@@ -163,10 +163,10 @@ public class MissionGUI : GUI_Base
 							, missionLevel.missions[i].paramReach
 							, missionLevel.missions[i].paramReach));
 
-						// Progress 1 with completedNow false marks the row done without replaying
-						// the effect.
+						// Full progress with completedNow false marks the row done without
+						// replaying the effect.
 						missions[i].SetToAfterMatch(missionLevel.missions[i]
-							, 1f
+							, missionLevel.missions[i].paramReach
 							, true, false);
 					}
 				}

@@ -137,6 +137,9 @@ public class MissionSystem : MonoBehaviour
 			case eType.overTakeBlueCars:
 				text += string.Format(Localization.Localize("MISSION_overTakeBlueCars"), text2);
 				break;
+			case eType.overTakeRedCars:
+				text += string.Format(Localization.Localize("MISSION_overTakeRedCars"), text2);
+				break;
 			case eType.overTakePolice:
 				text += string.Format(Localization.Localize("MISSION_overTakePolice"), text2);
 				break;
@@ -248,6 +251,8 @@ public class MissionSystem : MonoBehaviour
 				return Localization.Localize("MISSION_short_nearMissBlueCars");
 			case eType.overTakeBlueCars:
 				return Localization.Localize("MISSION_short_overTakeBlueCars");
+			case eType.overTakeRedCars:
+				return Localization.Localize("MISSION_short_overTakeRedCars");
 			case eType.overTakePolice:
 				return Localization.Localize("MISSION_short_overTakePolice");
 			case eType.nearMissAmbulance:

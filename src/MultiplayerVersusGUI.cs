@@ -241,14 +241,18 @@ public class MultiplayerVersusGUI : GUI_Base
     void OnButtonRanking()
     {
         SoundManager.Instance.Play2D(SoundManager.eSoundClip2D.GUI_Button_01);
+        isRankingShown = true;
         PluginManager.social.ShowLeaderboards(eLeaderboard.MultiplayerWins);
     }
 
+    // Coming back from the leaderboard that btn_ranking opened keeps the match.
+    bool isRankingShown = false;
     void OnApplicationFocus(bool focus)
     {
-        if (focus)
+        if (focus && !isRankingShown)
             Application.LoadLevel((int)eScene.Garage);
-        
+        if (focus)
+            isRankingShown = false;
     }
 
     public class MultiplayerPlayerInfo

@@ -55,7 +55,7 @@ public class NewBikeGUI : GUI_Base
 
     IEnumerator OnButtonSkipIE()
     {
-        GUI2D.Instance.PlayFX_YellowButtonShine(btn_buy);
+        GUI2D.Instance.PlayFX_YellowButtonShine(btn_skip);
         SoundManager.Instance.Play2D(SoundManager.eSoundClip2D.GUI_Button_02);
         yield return GUI2D.Instance.StartCoroutine(GUI2D.Instance.CloseNewBikeGUI());
     }

@@ -17,7 +17,7 @@ public class RainRot : MonoBehaviour
 
     private Vector3 rot = Vector3.zero;
 
-    private float lightningTime;
+    private float lightningTime = -1;
 
     private float timer;
 

@@ -226,8 +226,6 @@ public class ShopGUI : GUI_Base
             switch(packIdx)
             {
                 case 0:
-                    SoundManager.Instance.Play2D(SoundManager.eSoundClip2D.GUI_Button_01, 1);
-        
                     if(Application.internetReachability == NetworkReachability.NotReachable)
                     {
                         yield return GUI2D.Instance.StartCoroutine(GUI2D.Instance.ShowPopupGUI(1, Localization.Localize("POPUP_checkinternet")));

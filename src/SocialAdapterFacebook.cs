@@ -24,9 +24,10 @@ public class SocialAdapterFacebook : ISocialAdapter {
 	#region METHODES
 
 	public override void Init() {
-		// Offline, or when already started, it only subscribes itself to the connection event and
-		// returns. The first online call unsubscribes and starts the SDK.
-		if (Application.internetReachability == NetworkReachability.NotReachable || initied) {
+		// Once started it does nothing. Offline, it only subscribes itself to the connection event
+		// and returns. The first online call unsubscribes and starts the SDK.
+		if (initied) return;
+		if (Application.internetReachability == NetworkReachability.NotReachable) {
 			PluginManager.OnConnectionOpened += Init;
 			return;
 		}
@@ -103,12 +104,11 @@ public class SocialAdapterFacebook : ISocialAdapter {
 	}
 
 	void OnFacebookLoggedIn(ILoginResult loginResult) {
-		// OnLoggedIn runs before me is assigned, so GetID still returns null inside its handlers.
 		if ((loginResult.Error == null || loginResult.Error == string.Empty) && loginResult.Cancelled == false) {
 			Debug.Log("Facebook Login Success");
 			isLoggedIn = true;
-			OnLoggedIn();
 			me = new SocialFriend("name", loginResult.AccessToken.UserId, (Texture2D)null);
+			OnLoggedIn();
 		} else {
 			Debug.Log("Facebook Login Failed: " + (loginResult != null && loginResult.Error != null ? loginResult.Error : string.Empty));
 			isLoggedIn = false;

@@ -72,7 +72,7 @@ public class SoundManager :  MonoBehaviour
 	List<AudioSource> sources3D = new List<AudioSource>();
 	
 	/// <summary>
-	/// Kept in PlayerPrefs under "Volume" with a default of 1 and read at each 2D play, so a change
+	/// Kept in PlayerPrefs under "Volume" with a default of 1 and read at each play, so a change
 	/// affects only sounds started after it.
 	/// </summary>
 	public float Volume
@@ -235,7 +235,7 @@ public class SoundManager :  MonoBehaviour
 		{
 			// Rebuilding the list drops sources whose objects were destroyed, since Unity treats
 			// those as equal to null. The call then returns null without playing if any tracked
-			// source is the registered template.
+			// source plays the registered template's clip.
 			List<AudioSource> updatedSources = new List<AudioSource>();
 			
 			foreach (AudioSource thisAudio in sources3D)
@@ -248,7 +248,7 @@ public class SoundManager :  MonoBehaviour
 			
 			foreach (AudioSource thisAudio in sources3D)
 			{
-				if (thisAudio == GetSound3D(clip.ToString()))
+				if (thisAudio.clip.name == GetSound3D(clip.ToString()).clip.name)
 				{
 					return null;
 				}
@@ -383,6 +383,7 @@ public class SoundManager :  MonoBehaviour
 		AudioSource source = Instantiate(clip);
 		source.transform.transform.parent = transform;
 		source.transform.position = pos;
+		source.volume = volume;
 		
 		source.Play();
 		

@@ -56,6 +56,7 @@ public class ZZKZEffect : MonoBehaviour
     public void StartEffect()
     {
         Init();
+        StopAllCoroutines();
         StartCoroutine(Effect_Co());
     }
 

@@ -143,9 +143,7 @@ public class ZZPostEffect : PostEffectsBase
             instance = this;
         }
 
-        // Reads the Camera through instance, which is this component unless another ZZPostEffect
-        // registered first.
-        camera = instance.GetComponent<Camera>();
+        camera = GetComponent<Camera>();
     }
 
     /// <summary>
@@ -203,6 +201,7 @@ public class ZZPostEffect : PostEffectsBase
         // Stays true only when every effect below is off; the final step is then a plain copy
         // instead of the composite pass.
         bool allSetup = true;
+        RenderTexture blurre = null, radialBlur = null;
 
         material.mainTexture = source;
 
@@ -216,12 +215,11 @@ public class ZZPostEffect : PostEffectsBase
             material.EnableKeyword("ZZ_BLUR");
             // The divisor is 3 minus Quality times 0.5, so Quality 0 gives a third of the screen,
             // 2 gives half and 4 gives full size; 1920x1080 at Quality 2 becomes 960x540.
-            RenderTexture blurre = RenderTexture.GetTemporary((int)(source.width / (3f - Blur_Quality * 0.5f)), (int)(source.height / (3f - Blur_Quality * 0.5f)), source.depth);
+            blurre = RenderTexture.GetTemporary((int)(source.width / (3f - Blur_Quality * 0.5f)), (int)(source.height / (3f - Blur_Quality * 0.5f)), source.depth);
             blurre.filterMode = FilterMode.Bilinear;
             material.SetFloat("_Blur_Intensity", Blur_Intensity);
             Graphics.Blit(source, blurre, material, 0);
             material.SetTexture("_Blur_Tex", blurre);
-            RenderTexture.ReleaseTemporary(blurre);
         }
         else
         {
@@ -242,7 +240,7 @@ public class ZZPostEffect : PostEffectsBase
             material.EnableKeyword("ZZ_RADIAL_BLUR");
             // The divisor is 4 minus Quality, so Quality 1 renders at a third, 2 at half and 3 at
             // full size.
-            RenderTexture radialBlur = RenderTexture.GetTemporary(source.width / (4 - RadialBlur_Quality), source.height / (4 - RadialBlur_Quality), source.depth);
+            radialBlur = RenderTexture.GetTemporary(source.width / (4 - RadialBlur_Quality), source.height / (4 - RadialBlur_Quality), source.depth);
             radialBlur.filterMode = FilterMode.Bilinear;
             material.SetFloat("_RadialBlur_CenterX", RadialBlur_CenterX);
             material.SetFloat("_RadialBlur_CenterY", RadialBlur_CenterY);
@@ -261,7 +259,6 @@ public class ZZPostEffect : PostEffectsBase
             }
 
             material.SetTexture("_RadialBlur_Tex", radialBlur);
-            RenderTexture.ReleaseTemporary(radialBlur);
         }
         else
         {
@@ -437,13 +434,17 @@ public class ZZPostEffect : PostEffectsBase
             Graphics.Blit(source, destination);
         }
 
-        // bloomMap is released only after the final blit because the composite reads it, and the
-        // active target is cleared first.
+        // bloomMap, blurre and radialBlur are released only after the final blit because the
+        // composite reads them; the active target is cleared before bloomMap goes.
         if (bloomMap != null)
         {
             RenderTexture.active = null;
             RenderTexture.ReleaseTemporary(bloomMap);
         }
+        if (blurre != null)
+            RenderTexture.ReleaseTemporary(blurre);
+        if (radialBlur != null)
+            RenderTexture.ReleaseTemporary(radialBlur);
     }
 
 

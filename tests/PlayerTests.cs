@@ -24,18 +24,24 @@ public class PlayerTests
 		finally { Engine.SceneBuilder = null; }
 	}
 
+	// A first launch that picks the starter bike and so opens the garage.
+	static void LaunchToTheGarage()
+	{
+		TestSupport.FreshEngine();
+		User.LoadData();
+		Player.Launch();
+		Player.WaitForScreen(60f);
+		Player.Tap("btn_select");
+	}
+
 	// Unlocking a bike early offers to share it: the offer covers the garage, so a tap on the garage's
 	// like-page button under it does nothing, and sharing the bike's picture pays $3,000.
 	[Fact]
 	public void SharingANewBikePaysAndTheOfferCoversTheGarage()
 	{
-		TestSupport.FreshEngine();
-		User.LoadData();
 		try
 		{
-			Player.Launch();
-			Player.WaitForScreen(60f);
-			Player.Tap("btn_select");
+			LaunchToTheGarage();
 			User.EarnCash(20000);
 			Player.Tap("btn_nextBike");
 			Player.Tap("btn_earlyUnlockBike");
@@ -53,5 +59,31 @@ public class PlayerTests
 			Assert.Equal(3000, User.Cash);
 		}
 		finally { Engine.SceneBuilder = null; GarageGUI._selectedBikeIdx = -1; }
+	}
+
+	// Back from the leaderboard that btn_ranking opens, the versus screen stays; back from anywhere
+	// else, the garage opens.
+	[Fact]
+	public void VersusScreenStaysOnlyAfterItsLeaderboard()
+	{
+		try
+		{
+			LaunchToTheGarage();
+			GUI2D.Instance.OpenGUI(GUI2D.eID.multiplayer_versus);
+			Engine.Run(1f);
+
+			Assert.Null(Player.Tap("btn_ranking"));
+			Engine.SendApplicationFocus(false);
+			Engine.SendApplicationFocus(true);
+			Engine.Run(0.5f);
+			Assert.Contains(Player.OpenScreens(), s => s is MultiplayerVersusGUI);
+
+			Engine.SendApplicationFocus(false);
+			Engine.SendApplicationFocus(true);
+			Engine.Run(1f);
+			Assert.DoesNotContain(Player.OpenScreens(), s => s is MultiplayerVersusGUI);
+			Assert.Contains(Player.OpenScreens(), s => s is GarageGUI);
+		}
+		finally { Engine.SceneBuilder = null; }
 	}
 }

@@ -145,6 +145,25 @@ public class RaceTests
 		finally { Environment.SetEnvironmentVariable("ADS_NO_VIDEO", null); }
 	}
 
+	// A police chase whose pooled cars are all out spawns no more, and the ride goes on.
+	[Fact]
+	public void PoliceChaseRidesOnWhenEveryPooledCarIsOut()
+	{
+		StartRace(eGameMode.Police);
+		CarPool pool = BikeController.Instance.GetCarPool();
+		for (Car car = pool.Spawn(); car != null; car = pool.Spawn())
+			car.transform.position = new Vector3(100f, 0f, 0f);
+
+		// far past every lane's last car, so each lane asks the empty pool for one
+		Transform bike = BikeController.Instance.transform;
+		bike.position = new Vector3(0f, bike.position.y, 1000f);
+		HUD hud = GUI2D.Instance.GetHUD();
+		Engine.Run(0.5f);
+		string distance = hud.txt_distance.text;
+		Engine.Run(0.5f);
+		Assert.NotEqual(distance, hud.txt_distance.text);
+	}
+
 	static string TrafficAfter(float seconds)
 	{
 		LoadRace();

@@ -83,6 +83,23 @@ public class SharedTests
 		Assert.Equal(1, User.MissionLevel);
 	}
 
+	// Every mission of every level reads as its goal, and has a short name for the race's HUD.
+	[Fact]
+	public void EveryMissionShowsItsGoal()
+	{
+		TestSupport.FreshEngine();
+		Scenes.Install();
+		Application.LoadLevel((int)eScene.Garage);
+		Engine.Frame();
+		for (int level = 0; level <= MissionSystem.GetMaxLevel(); level++)
+			foreach (MissionSystem.Mission m in MissionSystem.GetLevel(level).missions)
+				if (m.type != MissionSystem.Mission.eType.nomission)
+				{
+					Assert.NotEqual(string.Empty, new MissionSystem.Mission(m.type, m.paramReach, false).ToString());
+					Assert.NotEqual(string.Empty, m.ToStringShortName());
+				}
+	}
+
 	class Menu : GUI_Base
 	{
 		public int escapes;

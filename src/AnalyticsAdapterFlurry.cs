@@ -4,7 +4,7 @@
 /// flag. Test-user mode 2 or 1 picks its own key; any other value uses the default key.
 /// </summary>
 public class AnalyticsAdapterFlurry : IAnalyticsAdapter {
-	private bool initied = false;
+	private bool initialized = false;
 	public AnalyticsAdapterFlurry() {}
 
     public override void Init() {
@@ -15,7 +15,7 @@ public class AnalyticsAdapterFlurry : IAnalyticsAdapter {
 			PluginManager.OnConnectionOpened += Init;
 			return;
 		}
-		initied = true;
+		initialized = true;
 		Prime31.FlurryAnalytics.setUserID (UnityEngine.SystemInfo.deviceUniqueIdentifier);
 		if (User.TestUserAdsEnabled == 2) {
 			Prime31.FlurryAnalytics.startSession (PlatformData.FlurryApiKey2, false);

@@ -76,7 +76,7 @@ public class BikeController : MonoBehaviour
     float snapshotTransTime = 0.3f;
 
     private float transmissionDelay;
-    private float picthDecreaseTransmission = 0.2f;
+    private float pitchDecreaseTransmission = 0.2f;
     float transmissionTime;
 
     public GameObject audio_Helicopter;
@@ -196,7 +196,7 @@ public class BikeController : MonoBehaviour
 
         transmissionDelay = bike.transmissionDelay;
         snapshotTransTime = bike.snapshotTransitionTime;
-        picthDecreaseTransmission = bike.transmissionPitchDecrease;
+        pitchDecreaseTransmission = bike.transmissionPitchDecrease;
         startPoliceVal = bikeData_Player.PoliceLimit;
     }
 
@@ -365,10 +365,10 @@ public class BikeController : MonoBehaviour
 
     private void TiltControl()
     {
-        float acceleration = Mathf.Lerp(2.0f, 9.0f, User.TiltSensitivity);
+        float sensitivity = Mathf.Lerp(2.0f, 9.0f, User.TiltSensitivity);
 
         float c = Input.acceleration.x;
-        c *= acceleration;
+        c *= sensitivity;
         if (c < -1) c = -1;
         if (c > 1) c = 1;
         turning = c;
@@ -921,7 +921,7 @@ public class BikeController : MonoBehaviour
         if (IsTransmission())
         {
             float rate = Mathf.Abs(transmissionTime - (transmissionDelay / 2)) / (transmissionDelay / 2);
-            pitch -= picthDecreaseTransmission * (1 - rate);
+            pitch -= pitchDecreaseTransmission * (1 - rate);
         }
         audio_EngineLoop.pitch = pitch;
         transmissionTime -= Time.deltaTime;

@@ -17,7 +17,7 @@ public class CoreAdapterEditor : ICoreAdapter {
 
     }
 
-    override public void AskForReview(int launchesUntilPromt, float hoursUntilFirstPromt, float hoursBetweenPrompts, string title, string IngameMessage) {
+    override public void AskForReview(int launchesUntilPrompt, float hoursUntilFirstPrompt, float hoursBetweenPrompts, string title, string IngameMessage) {
         // A stored RateNever of 1 ends the review check at once.
         if (PlayerPrefs.GetInt("RateNever") == 1) return;
         // The default "no" means no rate time was ever stored; any other value must parse as a

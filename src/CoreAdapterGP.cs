@@ -54,9 +54,9 @@ public class CoreAdapterGP: ICoreAdapter
 
     //------------------------------------------------------------------------
 
-    override public void AskForReview(int launchesUntilPrompt, float hoursUntilFirstPromt, float hoursBetweenPrompts, string title, string IngameMessage)
+    override public void AskForReview(int launchesUntilPrompt, float hoursUntilFirstPrompt, float hoursBetweenPrompts, string title, string IngameMessage)
     {
-        EtceteraAndroid.askForReview(launchesUntilPrompt, (int)hoursUntilFirstPromt, (int)hoursBetweenPrompts, title, IngameMessage, false);
+        EtceteraAndroid.askForReview(launchesUntilPrompt, (int)hoursUntilFirstPrompt, (int)hoursBetweenPrompts, title, IngameMessage, false);
     }
 
     //------------------------------------------------------------------------
@@ -141,13 +141,13 @@ public class CoreAdapterGP: ICoreAdapter
     //------------------------------------------------------------------------
     // Check for inmersive mode Quick fix for Xiaomi. No visible on screen, only notification bar
 
-    IEnumerator CheckForImmerive()
+    IEnumerator CheckForImmersive()
     {
         yield return new WaitForSeconds(2.0f);
 
         EtceteraAndroid.enableImmersiveMode(true);
 
-        PluginManager.Instance.StartCoroutine(CheckForImmerive());
+        PluginManager.Instance.StartCoroutine(CheckForImmersive());
     }
 
     //------------------------------------------------------------------------

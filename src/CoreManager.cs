@@ -35,9 +35,9 @@ public class CoreManager {
     /// All counts, hour values and texts go straight to the adapter, with no checks or clamping
     /// here.
     /// </summary>
-    public void AskForReview(int launchesUntilPromt, float hoursUntilFirstPromt, float hoursBetweenPrompts, string title, string IngameMessage) {
+    public void AskForReview(int launchesUntilPrompt, float hoursUntilFirstPrompt, float hoursBetweenPrompts, string title, string IngameMessage) {
         if (coreAdapter != null) {
-            coreAdapter.AskForReview(launchesUntilPromt, hoursUntilFirstPromt, hoursBetweenPrompts, title, IngameMessage);
+            coreAdapter.AskForReview(launchesUntilPrompt, hoursUntilFirstPrompt, hoursBetweenPrompts, title, IngameMessage);
         } else {
             Debug.Log("There is no coreAdapter attached!");
         }

@@ -85,9 +85,9 @@ public class GhostBike : MonoBehaviour
         transform.position = pos;
 
 
-        var maxY = renderer.bounds.min.y;
-        if (maxY < 0)
-            transform.Translate(0, -maxY, 0);
+        var minY = renderer.bounds.min.y;
+        if (minY < 0)
+            transform.Translate(0, -minY, 0);
 
     }
 

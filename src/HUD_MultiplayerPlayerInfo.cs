@@ -8,7 +8,7 @@ using System.Collections;
 
 public class HUD_MultiplayerPlayerInfo : MonoBehaviour
 {
-	bool						isFirstLast = true;
+	bool						wasFirst = true;
 
 	public GameObject			goIngame;
 	public GameObject			goFinished;
@@ -40,10 +40,10 @@ public class HUD_MultiplayerPlayerInfo : MonoBehaviour
 		goIngame.SetActive(!isFinished);
 		goFinished.SetActive(isFinished);
 
-		if (isFirst && !isFirstLast)
+		if (isFirst && !wasFirst)
 		{
 		}
-		isFirstLast = isFirst;
+		wasFirst = isFirst;
 	}
 
 	IEnumerator MoveToPlace(bool isFirst)

@@ -14,7 +14,7 @@ public abstract class ICoreAdapter {
 
 	abstract protected void Init();
 
-	abstract public void AskForReview(int launchesUntilPromt, float hoursUntilFirstPromt, float hoursBetweenPrompts, string title, string IngameMessage);
+	abstract public void AskForReview(int launchesUntilPrompt, float hoursUntilFirstPrompt, float hoursBetweenPrompts, string title, string IngameMessage);
 
 	abstract public bool IsCracked();
 

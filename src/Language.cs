@@ -67,8 +67,8 @@ public class Language
 			{
 				if (w.isPic)
 				{
-					Texture2D gameObject = (Texture2D)Resources.Load(language + "/" + w.val, typeof(Texture2D));
-                    if (!textures.ContainsKey(w.key)) textures.Add(w.key, gameObject);
+					Texture2D texture = (Texture2D)Resources.Load(language + "/" + w.val, typeof(Texture2D));
+                    if (!textures.ContainsKey(w.key)) textures.Add(w.key, texture);
 				}
 			}
 		}

@@ -23,7 +23,7 @@ public class MissionElement : MonoBehaviour
 	public Progressbar				pb_progress;
 	public Transform				pb_progress_lens;
 
-	private MissionSystem.Mission	missionBeforeMatch;
+	private MissionSystem.Mission	mission;
 	
 	private int						titleWidth = 500;
 	private int						titleHeight = 60;
@@ -31,7 +31,7 @@ public class MissionElement : MonoBehaviour
 
 	public void SetToBeforeMatch(MissionSystem.Mission mission, int idx)
 	{
-		missionBeforeMatch = mission;
+		this.mission = mission;
 
 		bool isFinished = MissionSystem.IsMissionFinishedBeforeMatch(MissionSystem.levelBeforeMatch, idx);
 
@@ -49,7 +49,7 @@ public class MissionElement : MonoBehaviour
 
 	public void SetToAfterMatch(MissionSystem.Mission mission, float progress, bool isCompleted, bool isCompletedNow)
 	{
-		missionBeforeMatch = mission;
+		this.mission = mission;
 
 		Debug.Log("SET AFTER - " + mission.ToString() + " " + (isCompleted && isCompletedNow));
 
@@ -91,7 +91,7 @@ public class MissionElement : MonoBehaviour
 		if (Mathf.Approximately(progressFrom, progressTo))
 		{
 			if (progressTo < maxProgress && btn_skip != null)
-				btn_skip.gameObject.SetActive(!(missionBeforeMatch.type == MissionSystem.Mission.eType.nomission));
+				btn_skip.gameObject.SetActive(!(mission.type == MissionSystem.Mission.eType.nomission));
 
 			yield break;
 		}
@@ -112,13 +112,13 @@ public class MissionElement : MonoBehaviour
 			yield return 0;
 		}
 		
-		btn_skip.gameObject.SetActive(!(missionBeforeMatch.type == MissionSystem.Mission.eType.nomission));
+		btn_skip.gameObject.SetActive(!(mission.type == MissionSystem.Mission.eType.nomission));
 	}
 
 	private void SetProgress(float progress, float maxProgress, bool isAnimating)
 	{
-		txt_progress.SetText(missionBeforeMatch.ToStringParam(progress), true);
-		txt_progress_max.SetText(missionBeforeMatch.ToStringParam(maxProgress), true);
+		txt_progress.SetText(mission.ToStringParam(progress), true);
+		txt_progress_max.SetText(mission.ToStringParam(maxProgress), true);
 		pb_progress.SetProgress(progress / maxProgress);
 		
 		Vector3 p = pb_progress_lens.localPosition;

@@ -62,19 +62,19 @@ public class MissionLevelInfo : MonoBehaviour
 	{
 		rend_progress.material.SetFloat("_Alpha", 1f - progress);
 
-		float R = 92f;
+		float radius = 92f;
 
 		// The marker moves on a circle of radius 92 around the ring's position shifted by (-20,
 		// -12). It starts at the top, and a quarter of progress rotates it 90 degrees to (-92, 0)
 		// from that centre.
-		Vector3 temp = Quaternion.Euler(0f, 0f, 360f * progress) * Vector3.up * R;
+		Vector3 offset = Quaternion.Euler(0f, 0f, 360f * progress) * Vector3.up * radius;
 		Vector3 originPos = rend_progress.transform.localPosition;
 		originPos.x -= 20f;
 		originPos.y -= 12f;
 		
 		Vector3 pos = progress_lens.localPosition;
-		pos.x = originPos.x + temp.x;
-		pos.y = originPos.y + temp.y;
+		pos.x = originPos.x + offset.x;
+		pos.y = originPos.y + offset.y;
 		progress_lens.localPosition = pos;
 	}
 }

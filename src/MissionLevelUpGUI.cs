@@ -34,19 +34,19 @@ public class MissionLevelUpGUI : GUI_Base
 
 		BikeData bd = User.GetBikeUnlockedOnLevel(missionLevelNum);
 
-		Vector3 p1 = rewardRefill.transform.localPosition;
+		Vector3 pos = rewardRefill.transform.localPosition;
 		// With a bike, the three rewards sit at -300, 0 and 300. Without one, two sit at -150 and
 		// 150, and the bike panel moves to 100000, off screen.
-		p1.x = bd != null ? -300f : -150f;
-		rewardRefill.transform.localPosition = p1;
+		pos.x = bd != null ? -300f : -150f;
+		rewardRefill.transform.localPosition = pos;
 
-		p1 = rewardCash.transform.localPosition;
-		p1.x = bd != null ? 0f : 150f;
-		rewardCash.transform.localPosition = p1;
+		pos = rewardCash.transform.localPosition;
+		pos.x = bd != null ? 0f : 150f;
+		rewardCash.transform.localPosition = pos;
 		
-		p1 = rewardBike.transform.localPosition;
-		p1.x = bd != null ? 300f : 100000f;
-		rewardBike.transform.localPosition = p1;
+		pos = rewardBike.transform.localPosition;
+		pos.x = bd != null ? 300f : 100000f;
+		rewardBike.transform.localPosition = pos;
 
 		txt_level.text = missionLevelNum + 1 + string.Empty;
 

@@ -15,17 +15,17 @@ public class TPSModel : MonoBehaviour
 
 	public void SetTurning(float turning, float wheely)
 	{
-		Vector3 am = body.localEulerAngles;
-		am.y = maxBikeAngles.y * turning;
-		am.z = maxBikeAngles.z * -turning;
-		body.localEulerAngles = am;
+		Vector3 bodyAngles = body.localEulerAngles;
+		bodyAngles.y = maxBikeAngles.y * turning;
+		bodyAngles.z = maxBikeAngles.z * -turning;
+		body.localEulerAngles = bodyAngles;
 		
-		Vector3 am2 = wheelyt.localEulerAngles;
-		am2.x = maxBikeAngles.x * wheely;
-		wheelyt.localEulerAngles = am2;
+		Vector3 wheelieAngles = wheelyt.localEulerAngles;
+		wheelieAngles.x = maxBikeAngles.x * wheely;
+		wheelyt.localEulerAngles = wheelieAngles;
 
-		Vector3 am3 = wheel.localEulerAngles;
-		am3.y = maxWheelTurn * turning;
-		wheel.localEulerAngles = am3;
+		Vector3 wheelAngles = wheel.localEulerAngles;
+		wheelAngles.y = maxWheelTurn * turning;
+		wheel.localEulerAngles = wheelAngles;
 	}
 }

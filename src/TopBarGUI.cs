@@ -22,29 +22,29 @@ public class TopBarGUI : GUI_Base
 
 	static float lastSavedLevelProgress = 0;
 
-	float tt;
+	float refreshCountdown;
 
 	void RefreshGUI()
 	{
-		tt -= Time.deltaTime;
-		if (tt > 0) return;
-		tt = 0.5f;
+		refreshCountdown -= Time.deltaTime;
+		if (refreshCountdown > 0) return;
+		refreshCountdown = 0.5f;
 
 		txt_cash.SetText("$" + Util.FormatCash(User.Cash));
 		txt_bikeCount.SetText(string.Format(Localization.Localize("TOPBAR_own_bike"), User.GetBikesOwned(), User.GetBikesMax()));
 
 		txt_level.SetText((User.MissionLevel + 1) + string.Empty);
 
-		float actLevel = MissionSystem.GetActualLevelProgress();
-		if (lastSavedLevelProgress > 0 && lastSavedLevelProgress < actLevel)
+		float levelProgress = MissionSystem.GetActualLevelProgress();
+		if (lastSavedLevelProgress > 0 && lastSavedLevelProgress < levelProgress)
 		{
-			pb_level.SetProgress(lastSavedLevelProgress, actLevel, 1);
+			pb_level.SetProgress(lastSavedLevelProgress, levelProgress, 1);
 		}
 		else
 		{
-			pb_level.SetProgress(actLevel);
+			pb_level.SetProgress(levelProgress);
 		}
-		lastSavedLevelProgress = actLevel;
+		lastSavedLevelProgress = levelProgress;
 	}
 
 	public void RefreshLocalization()

@@ -200,8 +200,8 @@ public class ZZPostEffect : PostEffectsBase
 
         // Stays true only when every effect below is off; the final step is then a plain copy
         // instead of the composite pass.
-        bool allSetup = true;
-        RenderTexture blurre = null, radialBlur = null;
+        bool noEffectOn = true;
+        RenderTexture blurMap = null, radialBlur = null;
 
         material.mainTexture = source;
 
@@ -211,15 +211,15 @@ public class ZZPostEffect : PostEffectsBase
 
         if (Permit_Blur && Enable_Blur && Blur_Intensity != 0)
         {
-            allSetup = false;
+            noEffectOn = false;
             material.EnableKeyword("ZZ_BLUR");
             // The divisor is 3 minus Quality times 0.5, so Quality 0 gives a third of the screen,
             // 2 gives half and 4 gives full size; 1920x1080 at Quality 2 becomes 960x540.
-            blurre = RenderTexture.GetTemporary((int)(source.width / (3f - Blur_Quality * 0.5f)), (int)(source.height / (3f - Blur_Quality * 0.5f)), source.depth);
-            blurre.filterMode = FilterMode.Bilinear;
+            blurMap = RenderTexture.GetTemporary((int)(source.width / (3f - Blur_Quality * 0.5f)), (int)(source.height / (3f - Blur_Quality * 0.5f)), source.depth);
+            blurMap.filterMode = FilterMode.Bilinear;
             material.SetFloat("_Blur_Intensity", Blur_Intensity);
-            Graphics.Blit(source, blurre, material, 0);
-            material.SetTexture("_Blur_Tex", blurre);
+            Graphics.Blit(source, blurMap, material, 0);
+            material.SetTexture("_Blur_Tex", blurMap);
         }
         else
         {
@@ -235,7 +235,7 @@ public class ZZPostEffect : PostEffectsBase
 
         if (Permit_RadialBlur && Enable_RadialBlur && RadialBlur_Intensity != 0 && RadialBlur_Intensity_Gameplay != 0)
         {
-            allSetup = false;
+            noEffectOn = false;
 
             material.EnableKeyword("ZZ_RADIAL_BLUR");
             // The divisor is 4 minus Quality, so Quality 1 renders at a third, 2 at half and 3 at
@@ -274,7 +274,7 @@ public class ZZPostEffect : PostEffectsBase
 
         if (Permit_ColorCorrection && Enable_ColorCorrection && ColorCorrection_Contribution != 0)
         {
-            allSetup = false;
+            noEffectOn = false;
 
             material.EnableKeyword("ZZ_COLOR_CORRECTION");
 
@@ -313,7 +313,7 @@ public class ZZPostEffect : PostEffectsBase
         {
             // Reached only with a texture and a non-zero intensity, so an overlay faded to zero
             // drops its keyword at once.
-            allSetup = false;
+            noEffectOn = false;
             material.EnableKeyword("ZZ_SIMPLE_OVERLAY");
             material.SetFloat("_SimpleOverlay_Intensity", SimpleOverlay_Intensity);
             material.SetFloat("_SimpleOverlay_Opacity", SimpleOverlay_Opacity);
@@ -334,7 +334,7 @@ public class ZZPostEffect : PostEffectsBase
         if (Permit_ScreenOverlay && Enable_ScreenOverlay && ScreenOverlay != null)
         {
             // The screen overlay has no intensity; it is on whenever its texture is assigned.
-            allSetup = false;
+            noEffectOn = false;
             material.EnableKeyword("ZZ_SCREEN_OVERLAY");
         }
         else
@@ -350,7 +350,7 @@ public class ZZPostEffect : PostEffectsBase
 
         if (Enable_Color && Color != Color.white)
         {
-            allSetup = false;
+            noEffectOn = false;
             material.EnableKeyword("ZZ_COLOR");
             material.SetColor("_Color", Color);
         }
@@ -368,7 +368,7 @@ public class ZZPostEffect : PostEffectsBase
         // passes per iteration.
         if (Permit_Bloom && Enable_Bloom)
         {
-            allSetup = false;
+            noEffectOn = false;
             material.EnableKeyword("ZZ_BLOOM");
 
             // Fixed factors: the bloom buffer is a quarter of the screen size, so 1920x1080 gives
@@ -423,7 +423,7 @@ public class ZZPostEffect : PostEffectsBase
         
         
         //Once you got to here, you will blit once at least.
-        if (allSetup == false)
+        if (noEffectOn == false)
         {
             // Pass 3 combines every enabled effect in one blit, using the textures and keywords
             // set above.
@@ -434,15 +434,15 @@ public class ZZPostEffect : PostEffectsBase
             Graphics.Blit(source, destination);
         }
 
-        // bloomMap, blurre and radialBlur are released only after the final blit because the
+        // bloomMap, blurMap and radialBlur are released only after the final blit because the
         // composite reads them; the active target is cleared before bloomMap goes.
         if (bloomMap != null)
         {
             RenderTexture.active = null;
             RenderTexture.ReleaseTemporary(bloomMap);
         }
-        if (blurre != null)
-            RenderTexture.ReleaseTemporary(blurre);
+        if (blurMap != null)
+            RenderTexture.ReleaseTemporary(blurMap);
         if (radialBlur != null)
             RenderTexture.ReleaseTemporary(radialBlur);
     }

@@ -25,7 +25,7 @@ public class BarrierPool : MonoBehaviour
 		}
 		else
 		{
-			b = Instantiate(barrier) as GameObject;
+			b = Instantiate(barrier);
 			b.transform.parent = transform;
 		}
 		b.SetActive(true);

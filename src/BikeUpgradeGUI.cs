@@ -94,13 +94,13 @@ public class BikeUpgradeGUI : MonoBehaviour {
 		txt_bikeHandling.SetText(bikeData.Handling[actualHandlLvl]+string.Empty);
 		miniSpeed = 5;
 		speed = 25;
-		progress = (bikeData.Handling[actualHandlLvl] - miniSpeed) / ((speed-miniSpeed)*1f);
+		progress = (bikeData.Handling[actualHandlLvl] - miniSpeed) / ((speed-miniSpeed));
 		pbHandling.material.mainTextureScale = new Vector2(progress, 1);
 		pbHandlingScaler.localScale = new Vector3(progress, 1, 1);
 
 		// fill handling progress-next bar
 		if( owned && actualHandlLvl+1 < bikeData.Handling.Length ) {
-			progress = (bikeData.Handling[actualHandlLvl+1] - miniSpeed) / ((speed-miniSpeed)*1f);
+			progress = (bikeData.Handling[actualHandlLvl+1] - miniSpeed) / ((speed-miniSpeed));
 		}
 		else {
 			progress = 0;
@@ -113,13 +113,13 @@ public class BikeUpgradeGUI : MonoBehaviour {
 		txt_bikeFuel.SetText(bikeData.Fuel[actualFuelLvl]+string.Empty);
 		miniSpeed = 5;
 		speed = 20;
-		progress = (bikeData.Fuel[actualFuelLvl] - miniSpeed) / ((speed-miniSpeed)*1f);
+		progress = (bikeData.Fuel[actualFuelLvl] - miniSpeed) / ((speed-miniSpeed));
 		pbFuel.material.mainTextureScale = new Vector2(progress, 1);
 		pbFuelScaler.localScale = new Vector3(progress, 1, 1);
 
 		// fill fuel progress-next bar
 		if( owned && actualFuelLvl+1 < bikeData.Fuel.Length ) {
-			progress = (bikeData.Fuel[actualFuelLvl+1] - miniSpeed) / ((speed-miniSpeed)*1f);
+			progress = (bikeData.Fuel[actualFuelLvl+1] - miniSpeed) / ((speed-miniSpeed));
 		}
 		else {
 			progress = 0;

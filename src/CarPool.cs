@@ -4,13 +4,13 @@ using UnityEngine;
 public class CarPool : MonoBehaviour
 {
     public Car[] carTypes;
-    private List<Car> activedCars = new List<Car>();
-    private List<Car> deactivedCars = new List<Car>();
+    private List<Car> activeCars = new List<Car>();
+    private List<Car> inactiveCars = new List<Car>();
     private int instances = 2;
 
     public List<Car> GetActiveCars()
     {
-        return activedCars;
+        return activeCars;
     }
 
     void Awake()
@@ -24,27 +24,27 @@ public class CarPool : MonoBehaviour
     {
         if (User.GameMode == eGameMode.Police)
         {
-            foreach (Car c in activedCars)
+            foreach (Car c in activeCars)
                 c.SetSiren(true);
-            foreach (Car c in deactivedCars)
+            foreach (Car c in inactiveCars)
                 c.SetSiren(true);
         }
         else
         {
-            foreach (Car c in activedCars)
+            foreach (Car c in activeCars)
                 c.SetSiren(on);
-            foreach (Car c in deactivedCars)
+            foreach (Car c in inactiveCars)
                 c.SetSiren(on);
         }
     }
 
     public void PutBack(float dist)
     {
-        foreach (Car c in activedCars)
+        foreach (Car c in activeCars)
         {
             c.transform.position = new Vector3(c.transform.position.x,c.transform.position.y,c.transform.position.z-dist);
         }
-        foreach (Car c in deactivedCars)
+        foreach (Car c in inactiveCars)
         {
             c.transform.position = new Vector3(c.transform.position.x, c.transform.position.y, c.transform.position.z - dist);
         }
@@ -52,11 +52,11 @@ public class CarPool : MonoBehaviour
     int cop = 0;
     void Start()
     {
-        foreach (Car car in activedCars)
+        foreach (Car car in activeCars)
         {
             car.CreateArrow();
         }
-        foreach (Car car in deactivedCars)
+        foreach (Car car in inactiveCars)
         {
             car.CreateArrow();
         }
@@ -64,26 +64,26 @@ public class CarPool : MonoBehaviour
 
     public void InitMission()
     {
-        foreach (Car c in activedCars)
+        foreach (Car c in activeCars)
             c.InitMission();
     }
 
     public void StartPool()
     {
-        int i = instances;
+        int copies = instances;
         for (int j = 0; j < carTypes.Length; j++)
         {
             if (User.GameMode == eGameMode.Police)
                 if (carTypes[j].carType== eCarType.policecar)
-                        i = 5;
+                        copies = 5;
                 else
-                    i = 2;
-            for (int ii = 0; ii < i; ii++)
+                    copies = instances;
+            for (int ii = 0; ii < copies; ii++)
             {
-                Car inst = Instantiate(carTypes[j]) as Car;
+                Car inst = Instantiate(carTypes[j]);
                 inst.gameObject.SetActive(false);
                 inst.transform.parent = transform;
-                deactivedCars.Add(inst);
+                inactiveCars.Add(inst);
             }
         }
     }
@@ -93,12 +93,12 @@ public class CarPool : MonoBehaviour
         Car car = null;
         if (User.GameMode == eGameMode.Police)
         {
-            if (deactivedCars.Count == 0)
+            if (inactiveCars.Count == 0)
                 return null;
             if (cop % BalanceTheGame.policeDensity[Mathf.Min(BalanceTheGame.policeDensity.Count - 1, GameLogic.GetPoliceLevel)] == 0)
             {
                 Car current = null;
-                foreach (Car c in deactivedCars)
+                foreach (Car c in inactiveCars)
                     if (c.carType== eCarType.policecar)
                     {
                         current = c;
@@ -110,34 +110,34 @@ public class CarPool : MonoBehaviour
                     cop++;
                 }
                 else
-                    car = deactivedCars[(int)GameLogic.Instance.zzRandom.Range(0, deactivedCars.Count)];
+                    car = inactiveCars[(int)GameLogic.Instance.zzRandom.Range(0, inactiveCars.Count)];
             }
             else
             {
 
-                car = deactivedCars[(int)GameLogic.Instance.zzRandom.Range(0, deactivedCars.Count)];
+                car = inactiveCars[(int)GameLogic.Instance.zzRandom.Range(0, inactiveCars.Count)];
                 cop++;
             }
         }
         else
         {
-            if (deactivedCars.Count == 0)
+            if (inactiveCars.Count == 0)
                 return null;
-            car = deactivedCars[(int)GameLogic.Instance.zzRandom.Range(0, deactivedCars.Count)];
+            car = inactiveCars[(int)GameLogic.Instance.zzRandom.Range(0, inactiveCars.Count)];
         }
         car.gameObject.SetActive(true);
         car.ReInit();
         car.SwitchLights(RoadGenerator.Instance.levelData.NeedFlashLight);
-        deactivedCars.Remove(car);
-        activedCars.Add(car);
+        inactiveCars.Remove(car);
+        activeCars.Add(car);
         return car;
     }
 
     public void DeSpawnAll()
     {
         
-        for (int i = activedCars.Count - 1; i >= 0; i--)
-            DeSpawn(activedCars[i]);
+        for (int i = activeCars.Count - 1; i >= 0; i--)
+            DeSpawn(activeCars[i]);
     }
 
     public void DeSpawn(Car car)
@@ -147,10 +147,10 @@ public class CarPool : MonoBehaviour
         {
             if (car.gameObject != null)
                 car.gameObject.SetActive(false);
-            if (deactivedCars != null)
-                deactivedCars.Add(car);
-            if (activedCars.Contains(car))
-                activedCars.Remove(car);
+            if (inactiveCars != null)
+                inactiveCars.Add(car);
+            if (activeCars.Contains(car))
+                activeCars.Remove(car);
         }
     }
 }

@@ -427,7 +427,7 @@ public class GUI2D : MonoBehaviour
 		{
 			yield return Instance.StartCoroutine(CloseGarageGUI());
 		}
-		garageGUI = Instantiate(p_GarageGUI) as GarageGUI;
+		garageGUI = Instantiate(p_GarageGUI);
 		garageGUI.Init();
 		guis.Add(garageGUI);
 		yield return StartCoroutine(garageGUI.Show());
@@ -451,7 +451,7 @@ public class GUI2D : MonoBehaviour
 		{
 			yield break;
 		}
-		optionsGUI = Instantiate(p_OptionsGUI) as OptionsGUI;
+		optionsGUI = Instantiate(p_OptionsGUI);
 		optionsGUI.Init();
 		guis.Add(optionsGUI);
 		yield return StartCoroutine(optionsGUI.Show());
@@ -474,7 +474,7 @@ public class GUI2D : MonoBehaviour
 		{
 			yield break;
 		}
-		shopGUI = Instantiate(p_ShopGUI) as ShopGUI;
+		shopGUI = Instantiate(p_ShopGUI);
 		shopGUI.Init();
 		guis.Add(shopGUI);
 		yield return StartCoroutine(shopGUI.Show());
@@ -497,7 +497,7 @@ public class GUI2D : MonoBehaviour
 		{
 			yield break;
 		}
-		shopFreeGUI = Instantiate(p_ShopFreeGUI) as ShopFreeGUI;
+		shopFreeGUI = Instantiate(p_ShopFreeGUI);
 		shopFreeGUI.Init();
 		guis.Add(shopFreeGUI);
 		yield return StartCoroutine(shopFreeGUI.Show());
@@ -520,7 +520,7 @@ public class GUI2D : MonoBehaviour
 		{
 			yield return Instance.StartCoroutine(ClosePopupGUI());
 		}
-		popupGUI = Instantiate(p_PopupGUI) as PopupGUI;
+		popupGUI = Instantiate(p_PopupGUI);
 		popupGUI.Init(type, text);
 		guis.Add(popupGUI);
 		yield return StartCoroutine(popupGUI.Show());
@@ -544,7 +544,7 @@ public class GUI2D : MonoBehaviour
 		{
 			yield return Instance.StartCoroutine(CloseNewBikeGUI());
 		}
-		newBikeGUI = Instantiate(p_NewBikeGUI) as NewBikeGUI;
+		newBikeGUI = Instantiate(p_NewBikeGUI);
 		newBikeGUI.Init(type, text);
 		guis.Add(newBikeGUI);
 		yield return StartCoroutine(newBikeGUI.Show());
@@ -568,7 +568,7 @@ public class GUI2D : MonoBehaviour
 		{
 			yield return Instance.StartCoroutine(CloseMultiplayerUnlockedGUI());
 		}
-		multiplayerUnlockedGUI = Instantiate(p_MultiplayerUnlockedGUI) as MultiplayerUnlockedGUI;
+		multiplayerUnlockedGUI = Instantiate(p_MultiplayerUnlockedGUI);
 		multiplayerUnlockedGUI.Init();
 		guis.Add(multiplayerUnlockedGUI);
 		yield return StartCoroutine(multiplayerUnlockedGUI.Show());
@@ -592,7 +592,7 @@ public class GUI2D : MonoBehaviour
 		{
 			yield return Instance.StartCoroutine(CloseMotorShareGUI());
 		}
-		motorShareGUI = Instantiate(p_MotorShareGUI) as MotorShareGUI;
+		motorShareGUI = Instantiate(p_MotorShareGUI);
 		motorShareGUI.Init(pic);
 		guis.Add(motorShareGUI);
 		yield return StartCoroutine(motorShareGUI.Show());
@@ -616,7 +616,7 @@ public class GUI2D : MonoBehaviour
 		{
 			yield return Instance.StartCoroutine(CloseGameModeGUI());
 		}
-		gameModeGUI = Instantiate(p_GameModeGUI) as GameModeGUI;
+		gameModeGUI = Instantiate(p_GameModeGUI);
 		gameModeGUI.Init(yesAction, noAction);
 		guis.Add(gameModeGUI);
 		yield return StartCoroutine(gameModeGUI.Show());
@@ -638,7 +638,7 @@ public class GUI2D : MonoBehaviour
 	{
 		if (Hud == null)
 		{
-			Hud = Instantiate(p_Hud) as HUD;
+			Hud = Instantiate(p_Hud);
 		}
 		Hud.Init();
 		guis.Add(Hud);
@@ -676,7 +676,7 @@ public class GUI2D : MonoBehaviour
 		{
 			yield return Instance.StartCoroutine(CloseGameModeSelectorGUI());
 		}
-		gameModeSelectorGUI = Instantiate(p_GameModeSelectorGUI) as GameModeSelectorGUI;
+		gameModeSelectorGUI = Instantiate(p_GameModeSelectorGUI);
 		gameModeSelectorGUI.Init();
 		guis.Add(gameModeSelectorGUI);
 		yield return StartCoroutine(gameModeSelectorGUI.Show());
@@ -698,7 +698,7 @@ public class GUI2D : MonoBehaviour
 		{
 			yield return Instance.StartCoroutine(CloseMultiplayerVersusGUI());
 		}
-		multiplayerVersusGUI = Instantiate(p_MultiplayerGUI) as MultiplayerVersusGUI;
+		multiplayerVersusGUI = Instantiate(p_MultiplayerGUI);
 		multiplayerVersusGUI.Init();
 		guis.Add(multiplayerVersusGUI);
 		yield return StartCoroutine(multiplayerVersusGUI.Show());
@@ -720,7 +720,7 @@ public class GUI2D : MonoBehaviour
 		{
 			yield return Instance.StartCoroutine(CloseMultiplayerResultsGUI());
 		}
-		multiplayerResultsGUI = Instantiate(p_MultiplayerResultsGUI) as MultiplayerResultsGUI;
+		multiplayerResultsGUI = Instantiate(p_MultiplayerResultsGUI);
 		guis.Add(multiplayerResultsGUI);
 		yield return StartCoroutine(multiplayerResultsGUI.Show());
 	}
@@ -741,7 +741,7 @@ public class GUI2D : MonoBehaviour
 		{
 			yield return Instance.StartCoroutine(CloseResultsGUI());
 		}
-		resultsGUI = Instantiate(p_ResultsGUI) as ResultsGUI;
+		resultsGUI = Instantiate(p_ResultsGUI);
 		resultsGUI.Init();
 		guis.Add(resultsGUI);
 		yield return StartCoroutine(resultsGUI.Show());
@@ -763,7 +763,7 @@ public class GUI2D : MonoBehaviour
 		{
 			yield return Instance.StartCoroutine(CloseNewVersionInfoGUI());
 		}
-		newVersionInfoGUI = Instantiate(p_NewVersionInfoGUI) as NewVersionInfoGUI;
+		newVersionInfoGUI = Instantiate(p_NewVersionInfoGUI);
 		guis.Add(newVersionInfoGUI);
 		yield return StartCoroutine(newVersionInfoGUI.Show());
 	}
@@ -784,7 +784,7 @@ public class GUI2D : MonoBehaviour
 		{
 			yield return Instance.StartCoroutine(CloseOutOfEnergyGUI());
 		}
-		outOfEnergyGUI = Instantiate(p_OutOfEnergyGUI) as OutOfEnergyGUI;
+		outOfEnergyGUI = Instantiate(p_OutOfEnergyGUI);
 		outOfEnergyGUI.Init();
 		guis.Add(outOfEnergyGUI);
 		yield return StartCoroutine(outOfEnergyGUI.Show());
@@ -806,7 +806,7 @@ public class GUI2D : MonoBehaviour
 		{
 			yield return Instance.StartCoroutine(CloseBuyPremiumGUI());
 		}
-		buyPremiumGUI = Instantiate(p_BuyPremiumGUI) as BuyPremiumGUI;
+		buyPremiumGUI = Instantiate(p_BuyPremiumGUI);
 		buyPremiumGUI.Init();
 		guis.Add(buyPremiumGUI);
 		yield return StartCoroutine(buyPremiumGUI.Show());
@@ -828,7 +828,7 @@ public class GUI2D : MonoBehaviour
 		{
 			yield return Instance.StartCoroutine(CloseStartBikeSelectGUI());
 		}
-		startBikeSelectGUI = Instantiate(p_StartBikeSelectGUI) as StartBikeSelectGUI;
+		startBikeSelectGUI = Instantiate(p_StartBikeSelectGUI);
 		startBikeSelectGUI.Init();
 		guis.Add(startBikeSelectGUI);
 		yield return StartCoroutine(startBikeSelectGUI.Show());
@@ -872,7 +872,7 @@ public class GUI2D : MonoBehaviour
 	{
 		if (topBarGUI == null)
 		{
-			topBarGUI = Instantiate(p_TopBarGUI) as TopBarGUI;
+			topBarGUI = Instantiate(p_TopBarGUI);
 		}
 		topBarGUI.transform.position = new Vector3(0.0f, Game.GetScreenHeight()/2.0f, -10.0f);
 	}
@@ -896,7 +896,7 @@ public class GUI2D : MonoBehaviour
 		{
 			yield break;
 		}
-		missionGUI = Instantiate(p_MissionGUI) as MissionGUI;
+		missionGUI = Instantiate(p_MissionGUI);
 		missionGUI.Init(needAnim,type,id);
 		guis.Add(missionGUI);
 		yield return StartCoroutine(missionGUI.Show());
@@ -919,7 +919,7 @@ public class GUI2D : MonoBehaviour
 		{
 			yield break;
 		}
-		missionLevelUpGUI = Instantiate(p_MissionLevelUpGUI) as MissionLevelUpGUI;
+		missionLevelUpGUI = Instantiate(p_MissionLevelUpGUI);
 		missionLevelUpGUI.Init();
 		guis.Add(missionLevelUpGUI);
 		yield return StartCoroutine(missionLevelUpGUI.Show());
@@ -940,7 +940,7 @@ public class GUI2D : MonoBehaviour
 	{
 		if (blackBgGUI == null)
 		{
-			blackBgGUI = Instantiate(p_BlackBgGUI) as BlackBgGUI;
+			blackBgGUI = Instantiate(p_BlackBgGUI);
 		}
 		blackBgGUI.transform.position = new Vector3(0.0f, 0.0f, 10.0f);
 		StartCoroutine(blackBgGUI.AnimIn());
@@ -974,7 +974,7 @@ public class GUI2D : MonoBehaviour
 		{
 			yield return Instance.StartCoroutine(ClosePauseGUI());
 		}
-		pauseGUI = Instantiate(p_PauseGUI) as PauseGUI;
+		pauseGUI = Instantiate(p_PauseGUI);
 		pauseGUI.Init();
 		guis.Add(pauseGUI);
 		yield return StartCoroutine(pauseGUI.Show());
@@ -996,7 +996,7 @@ public class GUI2D : MonoBehaviour
 		{
 			yield return Instance.StartCoroutine(CloseCreditsGUI());
 		}
-		creditsGUI = Instantiate(p_CreditsGUI) as CreditsGUI;
+		creditsGUI = Instantiate(p_CreditsGUI);
 		creditsGUI.Init();
 		guis.Add(creditsGUI);
 		yield return StartCoroutine(creditsGUI.Show());
@@ -1018,7 +1018,7 @@ public class GUI2D : MonoBehaviour
 		{
 			yield return Instance.StartCoroutine(CloseYesNoGUI());
 		}
-		yesNoGUI = Instantiate(p_YesNoGUI) as YesNoGUI;
+		yesNoGUI = Instantiate(p_YesNoGUI);
 		yesNoGUI.Init(desc, btnYes, btnNo, actionYes, actionNo);
 		guis.Add(yesNoGUI);
 		yield return StartCoroutine(yesNoGUI.Show());
@@ -1049,7 +1049,7 @@ public class GUI2D : MonoBehaviour
 
 	public void PlayFX_YellowButtonShine(Transform btn)
 	{
-		ParticleSystem fx = Instantiate(p_fxYellowButtonShine) as ParticleSystem;
+		ParticleSystem fx = Instantiate(p_fxYellowButtonShine);
 		fx.transform.position = btn.GetChild(0).position + new Vector3(0.0f, 0.0f, -5.0f);
 		fx.Play();
 	}

@@ -99,7 +99,7 @@ public class GameLogic : MonoBehaviour
 
 		if (User.GameMode == eGameMode.Multiplayer)
 		{
-			ghostBike = Instantiate(ghostBikePrefab) as GhostBike;
+			ghostBike = Instantiate(ghostBikePrefab);
 			ghostBike.SetGhostData(MultiplayerVersusGUI.selectedGhostData);
 		}
 	}

@@ -42,7 +42,7 @@ public class LevelData
 
 
     public LevelData(eLevel levelType, string name, int price, Color directionalLightColor, float directionalLightIntensity, Vector3 directionalLightRotation,
-        Color fogColor, float fogStart, float fogEnd, bool needFlashLight, string skyBoxName, string skyBoxName2, float ambient, Color ambienColor, string lensFlareName, int particleId, bool needShadow
+        Color fogColor, float fogStart, float fogEnd, bool needFlashLight, string skyBoxName, string skyBoxName2, float ambient, Color ambientColor, string lensFlareName, int particleId, bool needShadow
         , float bloomIntensity, float bloomTreshold, float bloomSize, string lutTexture, string waterCubemap, Color waterColor, Color waterReflColor, Color waterFog, float waterFogStart, float waterFogEnd)
     {
         LevelType = levelType;
@@ -60,7 +60,7 @@ public class LevelData
         SkyboxName = skyBoxName;     
         SkyboxName2 = skyBoxName2;     
         Ambient = ambient;
-        AmbientColor = ambienColor;
+        AmbientColor = ambientColor;
         LensFlareName = lensFlareName;
         ParticleId = particleId;
         NeedShadow = needShadow;
@@ -97,16 +97,13 @@ public class LevelData
 
         RenderSettings.ambientSkyColor = AmbientColor;
 
-        var skyboxMat = Resources.Load<Material>(User.Shadows ? SkyboxName2 : SkyboxName);
-
-
-        RenderSettings.skybox = skyboxMat;
+        RenderSettings.skybox = Resources.Load<Material>(User.Shadows ? SkyboxName2 : SkyboxName);
 
         var lensFlares = GameObject.Find("LensFlares");
-        var lenDirt = GameObject.Find("LensDirt");
-        if (lenDirt != null && LensFlareName == string.Empty)
+        var lensDirt = GameObject.Find("LensDirt");
+        if (lensDirt != null && LensFlareName == string.Empty)
         {
-            lenDirt.SetActive(false);
+            lensDirt.SetActive(false);
         }
 
         if (lensFlares != null)

@@ -159,9 +159,7 @@ public class Localization : MonoBehaviour
 
 	static public string Localize(string key)
 	{
-		string result = string.Empty;
-		result = result + "" + Instance.currentLanguage.GetWord(key);
-		return result;
+		return Instance.currentLanguage.GetWord(key);
 	}
 
 

@@ -59,10 +59,10 @@ public class MissionSystem : MonoBehaviour
 
 		public bool isPoliceChase;
 
-		public Mission(eType type, float p, bool isOne, int minDist = 0, int maxDist = 0, bool isOnlyWh = false, bool isOnlyOpp = false, float timeLimit = -1f, bool isPoliceChase = false)
+		public Mission(eType type, float paramReach, bool isOne, int minDist = 0, int maxDist = 0, bool isOnlyWh = false, bool isOnlyOpp = false, float timeLimit = -1f, bool isPoliceChase = false)
 		{
 			this.type = type;
-			paramReach = p;
+			this.paramReach = paramReach;
 			isOneMatch = isOne;
 			minDistance = minDist;
 			maxDistance = maxDist;
@@ -75,94 +75,94 @@ public class MissionSystem : MonoBehaviour
 		public override string ToString()
 		{
 			string text = string.Empty;
-			string text2 = ToStringParam(paramReach);
+			string paramText = ToStringParam(paramReach);
 			switch (type)
 			{
 			case eType.driveDistance:
-				text += string.Format(Localization.Localize("MISSION_drive_distance"), text2);
+				text += string.Format(Localization.Localize("MISSION_drive_distance"), paramText);
 				break;
 			case eType.reachPoliceLevel:
-				text += string.Format(Localization.Localize("MISSION_pursuit"), text2);
+				text += string.Format(Localization.Localize("MISSION_pursuit"), paramText);
 				break;
 			case eType.wheelieTime:
-				text += string.Format(Localization.Localize("MISSION_wheelieTime"), text2);
+				text += string.Format(Localization.Localize("MISSION_wheelieTime"), paramText);
 				break;
 			case eType.highSpeedTime:
-				text += string.Format(Localization.Localize("MISSION_highSpeedTime"), text2);
+				text += string.Format(Localization.Localize("MISSION_highSpeedTime"), paramText);
 				break;
 			case eType.oppositeLaneTime:
-				text += string.Format(Localization.Localize("MISSION_oppositeLaneTime"), text2);
+				text += string.Format(Localization.Localize("MISSION_oppositeLaneTime"), paramText);
 				break;
 			case eType.nearMissCars:
-				text += string.Format(Localization.Localize("MISSION_nearMissCars"), text2);
+				text += string.Format(Localization.Localize("MISSION_nearMissCars"), paramText);
 				break;
 			case eType.nearMissTaxi:
-				text += string.Format(Localization.Localize("MISSION_nearMissTaxi"), text2);
+				text += string.Format(Localization.Localize("MISSION_nearMissTaxi"), paramText);
 				break;
 			case eType.overTakeTaxi:
-				text += string.Format(Localization.Localize("MISSION_overTakeTaxi"), text2);
+				text += string.Format(Localization.Localize("MISSION_overTakeTaxi"), paramText);
 				break;
 			case eType.nearMissPolice:
-				text += string.Format(Localization.Localize("MISSION_nearMissPolice"), text2);
+				text += string.Format(Localization.Localize("MISSION_nearMissPolice"), paramText);
 				break;
 			case eType.nearMissBus:
 				if (paramReach > 1f)
 				{
-					text += string.Format(Localization.Localize("MISSION_nearMissBus1"), text2);
+					text += string.Format(Localization.Localize("MISSION_nearMissBus1"), paramText);
 				}
 				else
 				{
-					text += string.Format(Localization.Localize("MISSION_nearMissBus2"), text2);
+					text += string.Format(Localization.Localize("MISSION_nearMissBus2"), paramText);
 				}
 				break;
 			case eType.overTakeCars:
-				text += string.Format(Localization.Localize("MISSION_overTakeCars"), text2);
+				text += string.Format(Localization.Localize("MISSION_overTakeCars"), paramText);
 				break;
 			case eType.overTakeAmbulance:
-				text += string.Format(Localization.Localize("MISSION_overTakeAmbulance"), text2);
+				text += string.Format(Localization.Localize("MISSION_overTakeAmbulance"), paramText);
 				break;
 			case eType.overTakeBus:
 				if (paramReach > 1f)
 				{
-					text += string.Format(Localization.Localize("MISSION_overTakeBus1"), text2);
+					text += string.Format(Localization.Localize("MISSION_overTakeBus1"), paramText);
 				}
 				else
 				{
-					text += string.Format(Localization.Localize("MISSION_overTakeBus2"), text2);
+					text += string.Format(Localization.Localize("MISSION_overTakeBus2"), paramText);
 				}
 				break;
 			case eType.nearMissBlueCars:
-				text += string.Format(Localization.Localize("MISSION_nearMissBlueCars"), text2);
+				text += string.Format(Localization.Localize("MISSION_nearMissBlueCars"), paramText);
 				break;
 			case eType.overTakeBlueCars:
-				text += string.Format(Localization.Localize("MISSION_overTakeBlueCars"), text2);
+				text += string.Format(Localization.Localize("MISSION_overTakeBlueCars"), paramText);
 				break;
 			case eType.overTakeRedCars:
-				text += string.Format(Localization.Localize("MISSION_overTakeRedCars"), text2);
+				text += string.Format(Localization.Localize("MISSION_overTakeRedCars"), paramText);
 				break;
 			case eType.overTakePolice:
-				text += string.Format(Localization.Localize("MISSION_overTakePolice"), text2);
+				text += string.Format(Localization.Localize("MISSION_overTakePolice"), paramText);
 				break;
 			case eType.nearMissAmbulance:
-				text += string.Format(Localization.Localize("MISSION_nearMissAmbulance"), text2);
+				text += string.Format(Localization.Localize("MISSION_nearMissAmbulance"), paramText);
 				break;
 			case eType.combo:
-				text += string.Format(Localization.Localize("MISSION_combo"), text2);
+				text += string.Format(Localization.Localize("MISSION_combo"), paramText);
 				break;
 			case eType.overTakeSportcar:
-				text += string.Format(Localization.Localize("MISSION_overTakeSportcar"), text2);
+				text += string.Format(Localization.Localize("MISSION_overTakeSportcar"), paramText);
 				break;
 			case eType.overTakeFireTruck:
-				text += string.Format(Localization.Localize("MISSION_overTakeFireTruck"), text2);
+				text += string.Format(Localization.Localize("MISSION_overTakeFireTruck"), paramText);
 				break;
 			case eType.nearMissGreyCars:
-				text += string.Format(Localization.Localize("MISSION_nearMissGreyCars"), text2);
+				text += string.Format(Localization.Localize("MISSION_nearMissGreyCars"), paramText);
 				break;
 			case eType.nearMissRedCars:
-				text += string.Format(Localization.Localize("MISSION_nearMissRedCars"), text2);
+				text += string.Format(Localization.Localize("MISSION_nearMissRedCars"), paramText);
 				break;
 			case eType.score:
-				text += string.Format(Localization.Localize("MISSION_score"), text2);
+				text += string.Format(Localization.Localize("MISSION_score"), paramText);
 				break;
 			case eType.nomission:
 				text += Localization.Localize("MISSION_coming_soon");
@@ -172,11 +172,11 @@ public class MissionSystem : MonoBehaviour
 			{
 				if (minDistance > 0)
 				{
-					text = text + " " + string.Format(Localization.Localize("MISSION_param_between"), Util.FormatFloat((float)minDistance / 1000f), Util.FormatFloat((float)maxDistance / 1000f));
+					text = text + " " + string.Format(Localization.Localize("MISSION_param_between"), Util.FormatFloat(minDistance / 1000f), Util.FormatFloat(maxDistance / 1000f));
 				}
 				else
 				{
-					text = text + " " + string.Format(Localization.Localize("MISSION_param_within"), Util.FormatFloat((float)maxDistance / 1000f));
+					text = text + " " + string.Format(Localization.Localize("MISSION_param_within"), Util.FormatFloat(maxDistance / 1000f));
 				}
 			}
 			if (isOnlyWheelie)
@@ -334,11 +334,11 @@ public class MissionSystem : MonoBehaviour
 
 	private static float parMax;
 
-	private static string p;
+	private static string progressText;
 
-	private static string pMax;
+	private static string goalText;
 
-	private static string t;
+	private static string unitText;
 
 	private static float lastDistance;
 
@@ -356,252 +356,252 @@ public class MissionSystem : MonoBehaviour
 		ingameParams = new IngameParams();
 		par = 0f;
 		parMax = 0f;
-		p = string.Empty;
-		pMax = string.Empty;
-		t = string.Empty;
+		progressText = string.Empty;
+		goalText = string.Empty;
+		unitText = string.Empty;
 		lastDistance = -1f;
 		lastScore = -1f;
-		List<Level> list;
-		(list = new List<Level>()).Add(new Level(10, 100, new List<Mission>
+		List<Level> levels = new List<Level>();
+		levels.Add(new Level(10, 100, new List<Mission>
 		{
 			new Mission(eType.driveDistance, 1000f, false),
 			new Mission(eType.overTakeCars, 4f, true)
 		}));
-		list.Add(new Level(10, 250, new List<Mission>
+		levels.Add(new Level(10, 250, new List<Mission>
 		{
 			new Mission(eType.overTakeCars, 15f, false),
 			new Mission(eType.highSpeedTime, 7f, false),
 			new Mission(eType.driveDistance, 2000f, false)
 		}));
-		list.Add(new Level(10, 350, new List<Mission>
+		levels.Add(new Level(10, 350, new List<Mission>
 		{
 			new Mission(eType.nearMissCars, 1f, false),
 			new Mission(eType.wheelieTime, 5f, false),
 			new Mission(eType.score, 7500f, true)
 		}));
-		list.Add(new Level(10, 500, new List<Mission>
+		levels.Add(new Level(10, 500, new List<Mission>
 		{
 			new Mission(eType.overTakeTaxi, 2f, false),
 			new Mission(eType.nearMissBus, 1f, false),
 			new Mission(eType.driveDistance, 2500f, false)
 		}));
-		list.Add(new Level(10, 750, new List<Mission>
+		levels.Add(new Level(10, 750, new List<Mission>
 		{
 			new Mission(eType.highSpeedTime, 50f, false),
 			new Mission(eType.driveDistance, 10000f, false),
 			new Mission(eType.overTakeTaxi, 3f, true)
 		}));
-		list.Add(new Level(10, 1000, new List<Mission>
+		levels.Add(new Level(10, 1000, new List<Mission>
 		{
 			new Mission(eType.oppositeLaneTime, 10f, false),
 			new Mission(eType.score, 15000f, true),
 			new Mission(eType.driveDistance, 200f, false, 0, 0, false, true)
 		}));
-		list.Add(new Level(10, 1500, new List<Mission>
+		levels.Add(new Level(10, 1500, new List<Mission>
 		{
 			new Mission(eType.highSpeedTime, 10f, false, 0, 0, false, true),
 			new Mission(eType.nearMissCars, 2f, false, 1000, 4000),
 			new Mission(eType.overTakeSportcar, 5f, false)
 		}));
-		list.Add(new Level(10, 2000, new List<Mission>
+		levels.Add(new Level(10, 2000, new List<Mission>
 		{
 			new Mission(eType.wheelieTime, 60f, false),
 			new Mission(eType.nearMissBus, 7f, false),
 			new Mission(eType.overTakeCars, 10f, true, 0, 0, false, false, -1f, true)
 		}));
-		list.Add(new Level(10, 2500, new List<Mission>
+		levels.Add(new Level(10, 2500, new List<Mission>
 		{
 			new Mission(eType.score, 200000f, false),
 			new Mission(eType.oppositeLaneTime, 25f, false),
 			new Mission(eType.driveDistance, 3000f, true)
 		}));
-		list.Add(new Level(10, 3000, new List<Mission>
+		levels.Add(new Level(10, 3000, new List<Mission>
 		{
 			new Mission(eType.overTakeBlueCars, 30f, false),
 			new Mission(eType.combo, 4f, false, 0, 0, false, false, -1f, true),
 			new Mission(eType.nearMissBus, 3f, false, 0, 0, true)
 		}));
-		list.Add(new Level(10, 3500, new List<Mission>
+		levels.Add(new Level(10, 3500, new List<Mission>
 		{
 			new Mission(eType.reachPoliceLevel, 2f, true),
 			new Mission(eType.nearMissCars, 7f, false, 0, 0, false, true),
 			new Mission(eType.score, 50000f, true)
 		}));
-		list.Add(new Level(10, 4000, new List<Mission>
+		levels.Add(new Level(10, 4000, new List<Mission>
 		{
 			new Mission(eType.wheelieTime, 100f, false),
 			new Mission(eType.overTakeFireTruck, 7f, false, 0, 0, true),
 			new Mission(eType.highSpeedTime, 30f, true, 0, 0, false, true)
 		}));
-		list.Add(new Level(10, 4500, new List<Mission>
+		levels.Add(new Level(10, 4500, new List<Mission>
 		{
 			new Mission(eType.driveDistance, 60000f, false),
 			new Mission(eType.combo, 15f, true),
 			new Mission(eType.wheelieTime, 8f, true, 1000, 2500)
 		}));
-		list.Add(new Level(10, 5000, new List<Mission>
+		levels.Add(new Level(10, 5000, new List<Mission>
 		{
 			new Mission(eType.score, 100000f, true),
 			new Mission(eType.nearMissBus, 6f, false, 0, 0, false, true),
 			new Mission(eType.oppositeLaneTime, 20f, true)
 		}));
-		list.Add(new Level(10, 5500, new List<Mission>
+		levels.Add(new Level(10, 5500, new List<Mission>
 		{
 			new Mission(eType.nearMissPolice, 15f, false, 0, 0, true),
 			new Mission(eType.combo, 10f, true, 2000, 2500),
 			new Mission(eType.reachPoliceLevel, 3f, true)
 		}));
-		list.Add(new Level(10, 6000, new List<Mission>
+		levels.Add(new Level(10, 6000, new List<Mission>
 		{
 			new Mission(eType.score, 500000f, false),
 			new Mission(eType.nearMissCars, 75f, false),
 			new Mission(eType.highSpeedTime, 50f, true)
 		}));
-		list.Add(new Level(10, 6500, new List<Mission>
+		levels.Add(new Level(10, 6500, new List<Mission>
 		{
 			new Mission(eType.oppositeLaneTime, 350f, false),
 			new Mission(eType.driveDistance, 9000f, true),
 			new Mission(eType.reachPoliceLevel, 4f, true)
 		}));
-		list.Add(new Level(10, 7000, new List<Mission>
+		levels.Add(new Level(10, 7000, new List<Mission>
 		{
 			new Mission(eType.overTakeCars, 1000f, false),
 			new Mission(eType.nearMissAmbulance, 10f, false, 3000, 5000),
 			new Mission(eType.nearMissBus, 30f, false, 0, 0, false, true)
 		}));
-		list.Add(new Level(10, 7500, new List<Mission>
+		levels.Add(new Level(10, 7500, new List<Mission>
 		{
 			new Mission(eType.nearMissTaxi, 35f, false, 0, 0, true),
 			new Mission(eType.driveDistance, 300000f, false),
 			new Mission(eType.score, 300000f, true)
 		}));
-		list.Add(new Level(10, 8000, new List<Mission>
+		levels.Add(new Level(10, 8000, new List<Mission>
 		{
 			new Mission(eType.score, 1.5E+06f, false),
 			new Mission(eType.driveDistance, 12000f, true),
 			new Mission(eType.nearMissCars, 20f, true, 2000, 6000)
 		}));
-		list.Add(new Level(10, 8500, new List<Mission>
+		levels.Add(new Level(10, 8500, new List<Mission>
 		{
 			new Mission(eType.highSpeedTime, 30f, true, 0, 0, false, false, -1f, true),
 			new Mission(eType.reachPoliceLevel, 5f, true),
 			new Mission(eType.nearMissBus, 10f, true, 0, 0, true)
 		}));
-		list.Add(new Level(10, 9000, new List<Mission>
+		levels.Add(new Level(10, 9000, new List<Mission>
 		{
 			new Mission(eType.highSpeedTime, 500f, false, 0, 0, false, false, -1f, true),
 			new Mission(eType.reachPoliceLevel, 6f, true),
 			new Mission(eType.driveDistance, 13500f, true)
 		}));
-		list.Add(new Level(10, 10000, new List<Mission>
+		levels.Add(new Level(10, 10000, new List<Mission>
 		{
 			new Mission(eType.nearMissPolice, 3f, true, 0, 0, false, false, -1f, true),
 			new Mission(eType.score, 200000f, true),
 			new Mission(eType.overTakePolice, 200f, false, 0, 0, false, false, -1f, true)
 		}));
-		list.Add(new Level(10, 10000, new List<Mission>
+		levels.Add(new Level(10, 10000, new List<Mission>
 		{
 			new Mission(eType.overTakePolice, 50f, false, 0, 0, true, false, -1f, true),
 			new Mission(eType.score, 2000000f, false, 0, 0, false, false, -1f, true),
 			new Mission(eType.oppositeLaneTime, 300f, false)
 		}));
-		list.Add(new Level(10, 10000, new List<Mission>
+		levels.Add(new Level(10, 10000, new List<Mission>
 		{
 			new Mission(eType.nearMissBus, 15f, false, 0, 0, false, false, -1f, true),
 			new Mission(eType.oppositeLaneTime, 40f, true, 0, 0, true),
 			new Mission(eType.driveDistance, 100000f, false)
 		}));
-		list.Add(new Level(10, 10000, new List<Mission>
+		levels.Add(new Level(10, 10000, new List<Mission>
 		{
 			new Mission(eType.wheelieTime, 40f, true, 0, 0, false, false, -1f, true),
 			new Mission(eType.combo, 10f, true, 3000, 4500),
 			new Mission(eType.nearMissCars, 30f, false, 2000, 3000, true)
 		}));
-		list.Add(new Level(10, 10000, new List<Mission>
+		levels.Add(new Level(10, 10000, new List<Mission>
 		{
 			new Mission(eType.combo, 13f, true, 0, 0, false, false, -1f, true),
 			new Mission(eType.wheelieTime, 400f, false),
 			new Mission(eType.reachPoliceLevel, 8f, true)
 		}));
-		list.Add(new Level(10, 10000, new List<Mission>
+		levels.Add(new Level(10, 10000, new List<Mission>
 		{
 			new Mission(eType.overTakeAmbulance, 75f, false),
 			new Mission(eType.highSpeedTime, 150f, true),
 			new Mission(eType.nearMissPolice, 40f, false)
 		}));
-		list.Add(new Level(10, 10000, new List<Mission>
+		levels.Add(new Level(10, 10000, new List<Mission>
 		{
 			new Mission(eType.oppositeLaneTime, 30f, true, 1000, 3000),
 			new Mission(eType.combo, 35f, true),
 			new Mission(eType.driveDistance, 150000f, false)
 		}));
-		list.Add(new Level(10, 10000, new List<Mission>
+		levels.Add(new Level(10, 10000, new List<Mission>
 		{
 			new Mission(eType.nearMissRedCars, 30f, true),
 			new Mission(eType.overTakeBus, 25f, false, 2000, 5000),
 			new Mission(eType.wheelieTime, 50f, true)
 		}));
-		list.Add(new Level(10, 10000, new List<Mission>
+		levels.Add(new Level(10, 10000, new List<Mission>
 		{
 			new Mission(eType.score, 800000f, false),
 			new Mission(eType.overTakeCars, 150f, true),
 			new Mission(eType.combo, 12f, true, 3000, 4500)
 		}));
-		list.Add(new Level(10, 10000, new List<Mission>
+		levels.Add(new Level(10, 10000, new List<Mission>
 		{
 			new Mission(eType.driveDistance, 170000f, false),
 			new Mission(eType.nearMissBus, 30f, false, 0, 0, false, true),
 			new Mission(eType.highSpeedTime, 60f, true, 0, 0, false, true)
 		}));
-		list.Add(new Level(10, 10000, new List<Mission>
+		levels.Add(new Level(10, 10000, new List<Mission>
 		{
 			new Mission(eType.nearMissPolice, 6f, true, 0, 0, false, false, -1f, true),
 			new Mission(eType.score, 250000f, true),
 			new Mission(eType.overTakeCars, 350f, false, 0, 0, false, false, -1f, true)
 		}));
-		list.Add(new Level(10, 10000, new List<Mission>
+		levels.Add(new Level(10, 10000, new List<Mission>
 		{
 			new Mission(eType.overTakePolice, 10f, true, 0, 0, true, false, -1f, true),
 			new Mission(eType.reachPoliceLevel, 8f, true),
 			new Mission(eType.oppositeLaneTime, 350f, false)
 		}));
-		list.Add(new Level(10, 10000, new List<Mission>
+		levels.Add(new Level(10, 10000, new List<Mission>
 		{
 			new Mission(eType.wheelieTime, 250f, false),
 			new Mission(eType.overTakeRedCars, 50f, false, 0, 0, true),
 			new Mission(eType.highSpeedTime, 500f, false, 0, 0, false, true)
 		}));
-		list.Add(new Level(10, 10000, new List<Mission>
+		levels.Add(new Level(10, 10000, new List<Mission>
 		{
 			new Mission(eType.wheelieTime, 40f, true, 0, 0, false, false, -1f, true),
 			new Mission(eType.combo, 15f, true, 2500, 4000),
 			new Mission(eType.nearMissCars, 70f, false, 2000, 3000)
 		}));
-		list.Add(new Level(10, 10000, new List<Mission>
+		levels.Add(new Level(10, 10000, new List<Mission>
 		{
 			new Mission(eType.overTakeCars, 500f, false, 0, 0, true),
 			new Mission(eType.nearMissTaxi, 50f, false),
 			new Mission(eType.score, 1000000f, false)
 		}));
-		list.Add(new Level(10, 10000, new List<Mission>
+		levels.Add(new Level(10, 10000, new List<Mission>
 		{
 			new Mission(eType.overTakeBus, 150f, false),
 			new Mission(eType.driveDistance, 14000f, true),
 			new Mission(eType.nearMissCars, 30f, true, 3000, 6000)
 		}));
-		list.Add(new Level(10, 10000, new List<Mission>
+		levels.Add(new Level(10, 10000, new List<Mission>
 		{
 			new Mission(eType.oppositeLaneTime, 35f, true, 2000, 4000),
 			new Mission(eType.highSpeedTime, 100f, true, 0, 0, false, true),
 			new Mission(eType.combo, 30f, true)
 		}));
-		list.Add(new Level(0, 0, new List<Mission>
+		levels.Add(new Level(0, 0, new List<Mission>
 		{
 			new Mission(eType.nomission, 1f, false),
 			new Mission(eType.nomission, 1f, false),
 			new Mission(eType.nomission, 1f, false)
 		}));
-		missionLevels = list;
+		missionLevels = levels;
 	}
 
 	public static Level GetLevel(int lvl)
@@ -637,21 +637,21 @@ public class MissionSystem : MonoBehaviour
 
 	public static float GetActualLevelProgress()
 	{
-		float num = 0f;
+		float progress = 0f;
 		Level actualLevel = GetActualLevel();
 		for (int i = 0; i < actualLevel.missions.Count; i++)
 		{
 			if (actualLevel.missions[i] != null)
 			{
-				float num2 = Mathf.Clamp01(missionParams[i] / actualLevel.missions[i].paramReach);
-				if (num2 == 1f || !actualLevel.missions[i].isOneMatch)
+				float missionProgress = Mathf.Clamp01(missionParams[i] / actualLevel.missions[i].paramReach);
+				if (missionProgress == 1f || !actualLevel.missions[i].isOneMatch)
 				{
-					num += num2;
+					progress += missionProgress;
 				}
 			}
 		}
-		num /= (float)actualLevel.missions.Count;
-		return num;
+		progress /= actualLevel.missions.Count;
+		return progress;
 	}
 
 	public static void OnResetLastMatchData()
@@ -686,7 +686,7 @@ public class MissionSystem : MonoBehaviour
 			{
 				if (actualLevel.missions[i].type == type && !IsMissionFinished(i))
 				{
-					if ((actualLevel.missions[i].maxDistance == 0 || (actualLevel.missions[i].maxDistance > 0 && ingameParams.distance >= (float)actualLevel.missions[i].minDistance && ingameParams.distance <= (float)actualLevel.missions[i].maxDistance)) && (!actualLevel.missions[i].isPoliceChase || User.GameMode == eGameMode.Police) && (!actualLevel.missions[i].isOnlyWheelie || ingameParams.isWheelie) && (!actualLevel.missions[i].isOnlyOpposingLane || ingameParams.isOpposingLane) && ((actualLevel.missions[i].timeLimit > 0f && ingameParams.time < actualLevel.missions[i].timeLimit) || actualLevel.missions[i].timeLimit <= 0f))
+					if ((actualLevel.missions[i].maxDistance == 0 || (actualLevel.missions[i].maxDistance > 0 && ingameParams.distance >= actualLevel.missions[i].minDistance && ingameParams.distance <= actualLevel.missions[i].maxDistance)) && (!actualLevel.missions[i].isPoliceChase || User.GameMode == eGameMode.Police) && (!actualLevel.missions[i].isOnlyWheelie || ingameParams.isWheelie) && (!actualLevel.missions[i].isOnlyOpposingLane || ingameParams.isOpposingLane) && ((actualLevel.missions[i].timeLimit > 0f && ingameParams.time < actualLevel.missions[i].timeLimit) || actualLevel.missions[i].timeLimit <= 0f))
 					{
 						if (isAddition)
 						{
@@ -699,11 +699,11 @@ public class MissionSystem : MonoBehaviour
 					}
 					if (IsMissionFinished(i))
 					{
-						if ((bool)BikeController.Instance)
+						if (BikeController.Instance)
 						{
 							BikeController.Instance.InitMissions();
 						}
-						if ((bool)GUI2D.Instance.Hud)
+						if (GUI2D.Instance.Hud)
 						{
 							GUI2D.Instance.Hud.StartCoroutine(GUI2D.Instance.Hud.ShowMissionCompleted(actualLevel.missions[i]));
 						}
@@ -715,17 +715,17 @@ public class MissionSystem : MonoBehaviour
 
 	public static void OnMatchFinished()
 	{
-		bool flag = true;
+		bool allFinished = true;
 		Level actualLevel = GetActualLevel();
 		for (int i = 0; i < actualLevel.missions.Count; i++)
 		{
 			if (!IsMissionFinished(i))
 			{
-				flag = false;
+				allFinished = false;
 				break;
 			}
 		}
-		if (flag)
+		if (allFinished)
 		{
 			User.MissionLevel++;
 			missionParams[0] = 0f;
@@ -733,8 +733,7 @@ public class MissionSystem : MonoBehaviour
 			missionParams[2] = 0f;
 			needToHandleLevelUp = true;
 			Dictionary<string, string> dictionary = new Dictionary<string, string>();
-			int missionLevel = User.MissionLevel;
-			dictionary.Add("NewLevel", missionLevel.ToString());
+			dictionary.Add("NewLevel", User.MissionLevel.ToString());
 			PluginManager.analytics.TrackEvent(eEvent.Levelup, dictionary, false);
 			if (User.MissionLevel >= 8 && PlayerPrefs.GetInt("LVL8Reached", 0) == 0)
 			{
@@ -776,36 +775,36 @@ public class MissionSystem : MonoBehaviour
 			{
 				lastDistance = par / 1000f;
 			}
-			p = Util.FormatFloat(lastDistance);
-			pMax = Util.FormatFloat(parMax / 1000f);
-			t = "km";
+			progressText = Util.FormatFloat(lastDistance);
+			goalText = Util.FormatFloat(parMax / 1000f);
+			unitText = "km";
 			break;
 		case eType.wheelieTime:
 		case eType.highSpeedTime:
 		case eType.oppositeLaneTime:
-			p = Util.FormatFloat(par);
-			pMax = Util.FormatFloat(parMax);
-			t = "s";
+			progressText = Util.FormatFloat(par);
+			goalText = Util.FormatFloat(parMax);
+			unitText = "s";
 			break;
 		case eType.score:
-			if (lastScore != (float)(int)par && ((int)par % 3 == 0 || lastScore == -1f))
+			if (lastScore != (int)par && ((int)par % 3 == 0 || lastScore == -1f))
 			{
 				lastScore = (int)par;
 			}
-			p = Util.FormatCash((int)lastScore);
-			pMax = Util.FormatCash((int)parMax);
-			t = string.Empty;
+			progressText = Util.FormatCash((int)lastScore);
+			goalText = Util.FormatCash((int)parMax);
+			unitText = string.Empty;
 			break;
 		default:
-			p = Util.FormatFloat(par);
-			pMax = Util.FormatFloat(parMax);
-			t = string.Empty;
+			progressText = Util.FormatFloat(par);
+			goalText = Util.FormatFloat(parMax);
+			unitText = string.Empty;
 			break;
 		}
-		string text = p + "/" + pMax;
-		if (t.Length > 0)
+		string text = progressText + "/" + goalText;
+		if (unitText.Length > 0)
 		{
-			text = text + " " + t;
+			text = text + " " + unitText;
 		}
 		return text;
 	}

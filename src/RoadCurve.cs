@@ -6,7 +6,7 @@ using UnityEngine;
 
 public class RoadCurve : MonoBehaviour
 {
-    private const float eMinParticleGenDist = (float)(100.0);
+    private const float eMinParticleGenDist = 100f;
     private Vector4 roadCurve1;
     private Vector4 roadCurve2;
     private float roadCurveStartedDistance;

@@ -36,7 +36,7 @@ public class RoadGenerator : MonoBehaviour
     public string[] roadTypesCityNight_str;
     
     private List<Road> currentRoads = new List<Road>();
-    private List<Road> deactivedRoads = new List<Road>();
+    private List<Road> inactiveRoads = new List<Road>();
 
     /// <summary>
     /// Number of copies of each road prefab in the pool.
@@ -49,19 +49,19 @@ public class RoadGenerator : MonoBehaviour
 
 
         // Indexes of levels without and with the flashlight flag.
-        List<int> list = new List<int>();
-        List<int> listE = new List<int>();
+        List<int> levelsWithoutFlashlight = new List<int>();
+        List<int> levelsWithFlashlight = new List<int>();
 
         for( int i = 0; i < LevelDatas.datas.Count; i++)
         {
             if (!LevelDatas.datas[i].NeedFlashLight)
             {
-                list.Add(i);
+                levelsWithoutFlashlight.Add(i);
             }
 
             else
             {
-                listE.Add(i);
+                levelsWithFlashlight.Add(i);
             }
         }
 
@@ -76,12 +76,12 @@ public class RoadGenerator : MonoBehaviour
             //%55 to have level without flashlight on every play
             if (UnityEngine.Random.value < 0.55)
             {
-                this.levelData = LevelDatas.datas[list[UnityEngine.Random.Range(0, list.Count)]];
+                this.levelData = LevelDatas.datas[levelsWithoutFlashlight[UnityEngine.Random.Range(0, levelsWithoutFlashlight.Count)]];
             }
 
             else
             {
-                this.levelData = LevelDatas.datas[listE[UnityEngine.Random.Range(0, listE.Count)]];
+                this.levelData = LevelDatas.datas[levelsWithFlashlight[UnityEngine.Random.Range(0, levelsWithFlashlight.Count)]];
             }
         }
 
@@ -105,10 +105,10 @@ public class RoadGenerator : MonoBehaviour
         // RainDrop.CanUse is true.
         if (!(User.Shadows == true && (levelData.LevelType == eLevel.CityNightStorm || levelData.LevelType == eLevel.TropicalStorm) && RainDrop.CanUse))
         {
-            var _rnd = Camera.main.gameObject.GetComponent<RainDrop>();
-            if (_rnd != null)
+            var _rainDrop = Camera.main.gameObject.GetComponent<RainDrop>();
+            if (_rainDrop != null)
             {
-                Destroy(_rnd);
+                Destroy(_rainDrop);
             }
         }
 
@@ -161,7 +161,7 @@ public class RoadGenerator : MonoBehaviour
             _r.transform.position = new Vector3(_r.transform.position.x, _r.transform.position.y, _r.transform.position.z - dist);
         }
 
-        foreach (Road _r in deactivedRoads)
+        foreach (Road _r in inactiveRoads)
         {
             _r.transform.position = new Vector3(_r.transform.position.x, _r.transform.position.y, _r.transform.position.z - dist);
         }
@@ -259,10 +259,10 @@ public class RoadGenerator : MonoBehaviour
             {
                 // Prefabs are loaded from Resources by name, and each one must carry a Road
                 // component.
-                Road _road = (Instantiate(Resources.Load<Road>(_types[j])) as Road);
+                Road _road = Instantiate(Resources.Load<Road>(_types[j]));
                 _road.gameObject.SetActive(false);
                 _road.transform.parent = this.transform;
-                deactivedRoads.Add(_road);
+                inactiveRoads.Add(_road);
             }
 
         }
@@ -271,9 +271,9 @@ public class RoadGenerator : MonoBehaviour
     private Road Spawn()
     {
         // Takes a random inactive piece, so the pool must not be empty when this is called.
-        Road _r = deactivedRoads[Random.Range(0, deactivedRoads.Count)];
+        Road _r = inactiveRoads[Random.Range(0, inactiveRoads.Count)];
         _r.gameObject.SetActive(true);
-        deactivedRoads.Remove(_r);
+        inactiveRoads.Remove(_r);
 
         return _r;
     }
@@ -281,6 +281,6 @@ public class RoadGenerator : MonoBehaviour
     private void DeSpawn(Road road)
     {
         road.gameObject.SetActive(false);
-        deactivedRoads.Add(road);
+        inactiveRoads.Add(road);
     }
 }

@@ -16,7 +16,7 @@ public class SocialAdapterFacebook : ISocialAdapter {
 	private List<SocialFriend> friends;
 	private List<Score> scores;
 	private int friendPicCounter;
-	private bool initied = false;
+	private bool initialized = false;
 	private bool isFriendsArrived = false;
 
 	public SocialAdapterFacebook() { }
@@ -26,7 +26,7 @@ public class SocialAdapterFacebook : ISocialAdapter {
 	public override void Init() {
 		// Once started it does nothing. Offline, it only subscribes itself to the connection event
 		// and returns. The first online call unsubscribes and starts the SDK.
-		if (initied) return;
+		if (initialized) return;
 		if (Application.internetReachability == NetworkReachability.NotReachable) {
 			PluginManager.OnConnectionOpened += Init;
 			return;
@@ -35,7 +35,7 @@ public class SocialAdapterFacebook : ISocialAdapter {
 		socialType = eSocialAdapter.Facebook;
 		featureMatrix = new FeatureMatrix(false, false, true, false, true);
 		FB.Init(OnFacebookInit);
-		initied = true;
+		initialized = true;
 	}
 
 	public override void Login() {
@@ -107,7 +107,7 @@ public class SocialAdapterFacebook : ISocialAdapter {
 		if ((loginResult.Error == null || loginResult.Error == string.Empty) && loginResult.Cancelled == false) {
 			Debug.Log("Facebook Login Success");
 			isLoggedIn = true;
-			me = new SocialFriend("name", loginResult.AccessToken.UserId, (Texture2D)null);
+			me = new SocialFriend("name", loginResult.AccessToken.UserId, null);
 			OnLoggedIn();
 		} else {
 			Debug.Log("Facebook Login Failed: " + (loginResult != null && loginResult.Error != null ? loginResult.Error : string.Empty));

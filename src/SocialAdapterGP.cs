@@ -40,7 +40,7 @@ public class SocialAdapterGP : ISocialAdapter {
 	public override SocialFriend GetMe() {
 		if (!PlayGameServices.isSignedIn()) return null;
 		GPGPlayerInfo info = PlayGameServices.getLocalPlayerInfo();
-		return new SocialFriend(info.name, info.playerId, (Texture2D)null);
+		return new SocialFriend(info.name, info.playerId, null);
 	}
 
 	public override List<SocialFriend> GetFriends() {
@@ -97,7 +97,7 @@ public class SocialAdapterGP : ISocialAdapter {
 	void OnScoresLoaded(List<GPGScore> loaded) {
 		scores = new List<Score>();
 		foreach (GPGScore s in loaded) {
-			scores.Add(new Score(new SocialFriend(s.displayName, s.playerId, (Texture2D)null), (int)s.value, s.rank));
+			scores.Add(new Score(new SocialFriend(s.displayName, s.playerId, null), (int)s.value, s.rank));
 		}
 		// An empty leaderboard names no opponent.
 		if (scores.Count == 0) return;

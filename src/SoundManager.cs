@@ -224,8 +224,7 @@ public class SoundManager :  MonoBehaviour
 	
 	public AudioSource PlayRandom3D(eSoundClip3D clip, Vector3 pos, int max = 1, int loop = 1)
 	{
-		eSoundClip3D thisClip = (eSoundClip3D)((int)clip + UnityEngine.Random.Range(0, max));
-		return Play3D(thisClip, pos, loop);
+		return Play3D((eSoundClip3D)((int)clip + UnityEngine.Random.Range(0, max)), pos, loop);
 	}
 
 	
@@ -343,11 +342,11 @@ public class SoundManager :  MonoBehaviour
 		if (!User.SoundEnabled)
 			return;
 		
-		GameObject gameObject = new GameObject("Audio: " + clip.name);
+		GameObject audioObject = new GameObject("Audio: " + clip.name);
 
-		gameObject.transform.position = transform.position;
-		gameObject.transform.parent = transform;
-		AudioSource source = gameObject.AddComponent<AudioSource>();
+		audioObject.transform.position = transform.position;
+		audioObject.transform.parent = transform;
+		AudioSource source = audioObject.AddComponent<AudioSource>();
 
 		source.clip = clip;
 		source.volume = volume;
@@ -364,24 +363,24 @@ public class SoundManager :  MonoBehaviour
 
 		if (loop > 0)
 		{
-			Destroy(gameObject, (clip.length * loop));
+			Destroy(audioObject, (clip.length * loop));
 		}
 
 		sources.Add(source);
 	}
 	
-	public AudioSource Play3D(AudioSource clip, Vector3 pos, float volume, int loop, bool dontDestroy = false)
+	public AudioSource Play3D(AudioSource template, Vector3 pos, float volume, int loop, bool dontDestroy = false)
 	{
 		if (!User.SoundEnabled)
 			return null;
 		
-		if (clip == null)
+		if (template == null)
 			return null;
 		
 		// The clone copies the template's settings, so its 3D behaviour comes from the entry in
 		// l_sounds3D.
-		AudioSource source = Instantiate(clip);
-		source.transform.transform.parent = transform;
+		AudioSource source = Instantiate(template);
+		source.transform.parent = transform;
 		source.transform.position = pos;
 		source.volume = volume;
 		
@@ -395,7 +394,7 @@ public class SoundManager :  MonoBehaviour
 		if (!dontDestroy)
 		{
 			if (loop > 0)
-				Destroy(source.gameObject, (clip.clip.length * loop));
+				Destroy(source.gameObject, (template.clip.length * loop));
 			
 			sources3D.Add(source);
 		}

@@ -79,7 +79,7 @@ public class BuyPremiumGUI : GUI_Base {
 		// NetworkReachability.ReachableViaCarrierDataNetwork = 1,
 		// NetworkReachability.ReachableViaLocalAreaNetwork = 2 		
 		if (Application.internetReachability == NetworkReachability.NotReachable) {
-			StartCoroutine(GUI2D.Instance.ShowPopupGUI(1, Localization.Localize("POPUP_checkinternet")));
+			StartCoroutine(GUI2D.Instance.ShowPopupGUI(PopupGUI.eType.ok, Localization.Localize("POPUP_checkinternet")));
 		} else {
 			PluginManager.iap.PurchaseProduct(eIAP.Premium_NC);
 		}

@@ -63,7 +63,6 @@ public class Game : MonoBehaviour {
 	void Start () {
 		Init();
 		
-		bool pm = PluginManager.Instance != null;
 		// Removing the handler before adding it leaves exactly one subscription, even if one was
 		// already attached.
 		PluginManager.iap.OnPurchaseSuccess -= OnPurchaseSuccess;
@@ -313,7 +312,7 @@ public class Game : MonoBehaviour {
 			{
 				if (BikeController.Instance.transform.position.z<5000) {
 					Debug.Log("ccc - LoadLevel - Game.cs 303 - " + (Time.realtimeSinceStartup - pauseTime));
-					Application.LoadLevel(1);
+					Application.LoadLevel((int)eScene.Garage);
 					return;
 				}
 			}
@@ -362,13 +361,13 @@ public class Game : MonoBehaviour {
 		AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 		AndroidJavaObject ca = up.GetStatic<AndroidJavaObject>("currentActivity");
 		AndroidJavaObject packageManager = ca.Call<AndroidJavaObject>("getPackageManager");
-		AndroidJavaObject launchIntent = packageManager.Call<AndroidJavaObject>("getInstalledPackages", 0);
-		int size = launchIntent.Call<int>("size");
+		AndroidJavaObject installedPackages = packageManager.Call<AndroidJavaObject>("getInstalledPackages", 0);
+		int size = installedPackages.Call<int>("size");
 		for(int i = 0; i < size; i++) {
 			// Each list entry is a PackageInfo object, whose packageName field is read.
-			AndroidJavaObject name_temp = launchIntent.Call<AndroidJavaObject>("get", i);;
-			string packager = name_temp.Get<string>("packageName");
-			if(packager.CompareTo(bundleId)==0){
+			AndroidJavaObject packageInfo = installedPackages.Call<AndroidJavaObject>("get", i);;
+			string packageName = packageInfo.Get<string>("packageName");
+			if(packageName.CompareTo(bundleId)==0){
 				return true;
 			}
 		}
@@ -389,13 +388,13 @@ public class Game : MonoBehaviour {
 		// The running countdown already covers one life, and each further missing life adds 300.
 		// For example, with 3 lives and a countdown of 120, missingLives is 2 and time is 120 +
 		// 600 = 720.
-		float missingLives = 6 - User.Lives - 1 /* One should already be recharged */;
+		float missingLives = User.USER_MAX_LIVES - User.Lives - 1 /* One should already be recharged */;
 		
-		time += missingLives * 300;
+		time += missingLives * User.LIVES_RECHARGE_TIME;
 		
 		// With full lives, missingLives would be -1, so time is forced to 0 and no recharge
 		// reminder is sent. Premium players also get none.
-		if (User.Lives == 6 || User.HasPremiumIAP)
+		if (User.Lives == User.USER_MAX_LIVES || User.HasPremiumIAP)
 		{
 			time = 0;	// No need for lives countdown notification
 		}

@@ -58,9 +58,9 @@ public class GameModeSelectorGUI : GUI_Base {
 
 
 		// add lockings for special modes
-		bool modeTwoWaysUnlocked = User.MissionLevel >= 5;
-		bool modePoliceChaseUnlocked = User.MissionLevel >= 7;
-		bool modeMultiplayerUnlocked = User.MissionLevel >= 3;
+		bool modeTwoWaysUnlocked = User.MissionLevel >= User.GM_TWOWAY_UNLOCK_LEVEL;
+		bool modePoliceChaseUnlocked = User.MissionLevel >= User.GM_POLICE_UNLOCK_LEVEL;
+		bool modeMultiplayerUnlocked = User.MissionLevel >= User.GM_MULTIPLAYER_UNLOCK_LEVEL;
 		
 		go_TwoWay_locked.SetActive(! modeTwoWaysUnlocked);
 		go_Police_locked.SetActive(! modePoliceChaseUnlocked);
@@ -70,9 +70,9 @@ public class GameModeSelectorGUI : GUI_Base {
 		btn_police.GetComponent<BoxCollider2D>().enabled = modePoliceChaseUnlocked;
 		btn_multi.GetComponent<BoxCollider2D>().enabled = modeMultiplayerUnlocked;
 		
-		txt_twoWayUnlockLevel.SetText(5 + 1 + string.Empty);
-		txt_policeUnlockLevel.SetText(7 + 1 + string.Empty);
-		txt_multiUnlockLevel.SetText(3 + 1 + string.Empty);
+		txt_twoWayUnlockLevel.SetText(User.GM_TWOWAY_UNLOCK_LEVEL + 1 + string.Empty);
+		txt_policeUnlockLevel.SetText(User.GM_POLICE_UNLOCK_LEVEL + 1 + string.Empty);
+		txt_multiUnlockLevel.SetText(User.GM_MULTIPLAYER_UNLOCK_LEVEL + 1 + string.Empty);
 
 		strFull = Localization.Localize("GAMEMODESELECTION_full");
 
@@ -153,8 +153,8 @@ public class GameModeSelectorGUI : GUI_Base {
 
 	private void RefreshEnergy() {
 		int numFuel					= User.Lives;
-		int maxFuel					= 6;
-		float fuelProgress			= numFuel*1f/maxFuel*1f;
+		int maxFuel					= User.USER_MAX_LIVES;
+		float fuelProgress			= numFuel*1f/maxFuel;
 		pbFuel.SetProgress(fuelProgress);
 
 		rendFuel.material.mainTextureScale = new Vector2(fuelProgress, 1);
@@ -205,7 +205,7 @@ public class GameModeSelectorGUI : GUI_Base {
 			GUI2D.Instance.HandleNavigationBack(this);
 		}
 		else {
-			Application.LoadLevel(1);
+			Application.LoadLevel((int)eScene.Garage);
 		}
 		yield break;
 	}
@@ -260,12 +260,12 @@ public class GameModeSelectorGUI : GUI_Base {
 		if( User.GameMode == eGameMode.Multiplayer ) {
 			// Internet connection available?
 			if( Application.internetReachability == NetworkReachability.NotReachable ) {
-				GUI2D.Instance.StartCoroutine( GUI2D.Instance.ShowPopupGUI(1, Localization.Localize("POPUP_checkinternet")) );
+				GUI2D.Instance.StartCoroutine( GUI2D.Instance.ShowPopupGUI(PopupGUI.eType.ok, Localization.Localize("POPUP_checkinternet")) );
 				return true;
 			}
 
 			if( PluginManager.social.IsLoggedIn(eSocialAdapter.GooglePlayServices) == false ) {
-				GUI2D.Instance.StartCoroutine( GUI2D.Instance.ShowPopupGUI(1, Localization.Localize("POPUP_login_googleplayservices")) );
+				GUI2D.Instance.StartCoroutine( GUI2D.Instance.ShowPopupGUI(PopupGUI.eType.ok, Localization.Localize("POPUP_login_googleplayservices")) );
 				return true;
 			}
 		}

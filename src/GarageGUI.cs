@@ -68,7 +68,7 @@ public class GarageGUI : GUI_Base
 
     #region GUI Methods
     public static int _selectedBikeIdx = -1;
-    private int SelectedBike
+    private int SelectedBikeIdx
     {
         get
         {
@@ -115,7 +115,6 @@ public class GarageGUI : GUI_Base
         Debug.Log("User.SelectedBike: " + User.SelectedBike);
         TopBarGUI.activeGUIID = GUI2D.eID.garage;
 		
-        bool flag = PluginManager.Instance != null;
 		PluginManager.social.Login(eSocialAdapter.GooglePlayServices);
 		
         if (!FirstLaunch)
@@ -147,7 +146,7 @@ public class GarageGUI : GUI_Base
             }
         });
 
-        User.SelectedBike = (int)BikeDatas.datas[SelectedBike].BikeType;
+        User.SelectedBike = (int)BikeDatas.datas[SelectedBikeIdx].BikeType;
         Debug.Log("User.SelectedBike: " + User.SelectedBike);
 
         RefreshBike();
@@ -196,13 +195,13 @@ public class GarageGUI : GUI_Base
             Destroy(selectedBike.gameObject);
         }
 
-        Bike prefab = Resources.Load<Bike>(BikeDatas.datas[SelectedBike].PrefabName);
+        Bike prefab = Resources.Load<Bike>(BikeDatas.datas[SelectedBikeIdx].PrefabName);
         selectedBike = Instantiate(prefab);
 
         selectedBike.transform.position = Vector3.zero;
         selectedBike.transform.rotation = Quaternion.Euler(0f, 0f, 0f);
 
-        bikeData = BikeDatas.datas[SelectedBike];
+        bikeData = BikeDatas.datas[SelectedBikeIdx];
 
 		foreach(Material m in garageMats) {
 			m.SetColor("_Color", BikeDatas.bikeColors[selectedBike.GetColor()]);
@@ -246,7 +245,7 @@ public class GarageGUI : GUI_Base
         {
             if (i == btnBikeColors.Count)
             {
-                Transform newButton = (Transform)Instantiate(btnBikeColors[0]);
+                Transform newButton = Instantiate(btnBikeColors[0]);
                 newButton.parent = goBikeColors.transform;
                 btnBikeColors.Add(newButton);
             }
@@ -394,17 +393,17 @@ public class GarageGUI : GUI_Base
     private void OnButtonNextBike()
     {
         SoundManager.Instance.Play2D(SoundManager.eSoundClip2D.GUI_Button_02);
-        ++SelectedBike;
-		Debug.Log(SelectedBike);
-        User.SelectedBike = (int)BikeDatas.datas[SelectedBike].BikeType;
+        ++SelectedBikeIdx;
+		Debug.Log(SelectedBikeIdx);
+        User.SelectedBike = (int)BikeDatas.datas[SelectedBikeIdx].BikeType;
         RefreshBike();
     }
 
     private void OnButtonPreviousBike()
     {
         SoundManager.Instance.Play2D(SoundManager.eSoundClip2D.GUI_Button_02);
-        --SelectedBike;
-        User.SelectedBike = (int)BikeDatas.datas[SelectedBike].BikeType;
+        --SelectedBikeIdx;
+        User.SelectedBike = (int)BikeDatas.datas[SelectedBikeIdx].BikeType;
         RefreshBike();
     }
 
@@ -624,7 +623,7 @@ public class GarageGUI : GUI_Base
     #region FacebookLike
     private IEnumerator OnButtonFacebookLikeIE() {
         if(Application.internetReachability == NetworkReachability.NotReachable) {
-            yield return GUI2D.Instance.StartCoroutine(GUI2D.Instance.ShowPopupGUI(1, Localization.Localize("POPUP_checkinternet")));
+            yield return GUI2D.Instance.StartCoroutine(GUI2D.Instance.ShowPopupGUI(PopupGUI.eType.ok, Localization.Localize("POPUP_checkinternet")));
         } else if(!User.IsFacebookLiked) {
 			User.IsFacebookLiked = true;
             User.EarnCash(3000);

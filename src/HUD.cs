@@ -197,7 +197,6 @@ public class HUD : GUI_Base
         }
 
         GUI2D.Instance.StartCoroutine(FlashInputButtons());
-        bool isAdsPluginPresent = PluginManager.Instance != null;
 
         if (!User.Helmet || User.CameraMode == 1)
         {
@@ -366,18 +365,18 @@ public class HUD : GUI_Base
             if (counter >= 1)
             {
                 counterScale = 1 - ((int)counter * 0.15f);
-                Color ccc = txt_counter.color;
-                ccc.a = 1;
-                txt_counter.color = ccc;
+                Color counterColor = txt_counter.color;
+                counterColor.a = 1;
+                txt_counter.color = counterColor;
                 txt_counter.SetText(((int)counter).ToString(), true);
             }
             else
             {
                 float rcounter = Mathf.Clamp01((counter - 0.5f) / 0.5f);
-                Color ccc = txt_counter.color;
+                Color counterColor = txt_counter.color;
                 counterScale = 1f + (1 - rcounter) * 1.1f;
-                ccc.a = rcounter;
-                txt_counter.color = ccc;
+                counterColor.a = rcounter;
+                txt_counter.color = counterColor;
                 txt_counter.SetText(string.Empty, true);
                 txt_counter.SetText("GO", true);
             }
@@ -432,7 +431,7 @@ public class HUD : GUI_Base
     {
         MultiplayerVersusGUI.DeleteOpponentCacheFromDisc();
         SoundManager.Instance.Play2D(SoundManager.eSoundClip2D.GUI_Button_02);
-        Application.LoadLevel(1);
+        Application.LoadLevel((int)eScene.Garage);
     }
 #endregion
 
@@ -664,20 +663,20 @@ public class HUD : GUI_Base
         float enemyDistance = Mathf.RoundToInt(((progress - enemyProgress) * 5000));
         txt_enemyInfo_distance.SetText((enemyDistance > 0 ? "+" : string.Empty) + enemyDistance + " m", true);
                 
-        Vector3 playerPos = enemyPos + Vector3.up * Mathf.Max(-enemyDistance * 0.15f, 5f);
+        Vector3 enemyInfoPos = enemyPos + Vector3.up * Mathf.Max(-enemyDistance * 0.15f, 5f);
         Vector3 screenPos;
-        float enemyDist = playerPos.z - Camera.main.transform.position.z;
+        float enemyDist = enemyInfoPos.z - Camera.main.transform.position.z;
         if (enemyDist < 3)
         {
             float t = (3f - Mathf.Max(enemyDist, 0)) / 3f;
                         
-            playerPos.z = Camera.main.transform.position.z + t * 3;
-            playerPos.y = Camera.main.transform.position.y - t * 0.2f;
-            screenPos = GUI2D.Instance.GetComponent<Camera>().ViewportToWorldPoint(new Vector3(Mathf.Clamp((playerPos.x - BikeController.Instance.transform.position.x) / 20f, -0.4f, 0.4f) + 0.5f, 0.8f - t * 0.6f, 0));
+            enemyInfoPos.z = Camera.main.transform.position.z + t * 3;
+            enemyInfoPos.y = Camera.main.transform.position.y - t * 0.2f;
+            screenPos = GUI2D.Instance.GetComponent<Camera>().ViewportToWorldPoint(new Vector3(Mathf.Clamp((enemyInfoPos.x - BikeController.Instance.transform.position.x) / 20f, -0.4f, 0.4f) + 0.5f, 0.8f - t * 0.6f, 0));
         }
         else
         {
-            Vector3 viewP = Camera.main.WorldToViewportPoint(playerPos);
+            Vector3 viewP = Camera.main.WorldToViewportPoint(enemyInfoPos);
             screenPos = GUI2D.Instance.GetComponent<Camera>().ViewportToWorldPoint(viewP);
         }
         screenPos.z = 0;

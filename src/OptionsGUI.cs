@@ -278,7 +278,7 @@ public class OptionsGUI : GUI_Base {
 
 	private IEnumerator OnButtonFacebookIE() {
 		if(Application.internetReachability == NetworkReachability.NotReachable) {
-			yield return GUI2D.Instance.StartCoroutine(GUI2D.Instance.ShowPopupGUI(1, Localization.Localize("POPUP_checkinternet")));
+			yield return GUI2D.Instance.StartCoroutine(GUI2D.Instance.ShowPopupGUI(PopupGUI.eType.ok, Localization.Localize("POPUP_checkinternet")));
 		}
 		else {
 			if(!User.IsFacebookLiked) {

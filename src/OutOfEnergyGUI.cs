@@ -102,7 +102,7 @@ public class OutOfEnergyGUI : GUI_Base {
 			PluginManager.ads.ShowVideoAd();
         }
         else {
-            Game.Instance.StartCoroutine(GUI2D.Instance.ShowPopupGUI(1, Localization.Localize("POPUP_novideoad")));
+            Game.Instance.StartCoroutine(GUI2D.Instance.ShowPopupGUI(PopupGUI.eType.ok, Localization.Localize("POPUP_novideoad")));
         }
 
         yield break;

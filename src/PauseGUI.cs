@@ -94,7 +94,7 @@ public class PauseGUI : GUI_Base {
         }
 
 		MissionSystem.OnMatchCanceled();
-		Application.LoadLevel(1);
+		Application.LoadLevel((int)eScene.Garage);
 		
 		yield break;
 	}

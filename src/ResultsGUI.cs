@@ -116,7 +116,7 @@ public class ResultsGUI : GUI_Base
 			StartCoroutine( GUI2D.Instance.ShowYesNoGUI( Localization.Localize( "POPUP_remove_ads" ), Localization.Localize( "BUTTON_yes" ), Localization.Localize( "BUTTON_no" ),
 				delegate {
 					if ( Application.internetReachability == NetworkReachability.NotReachable ) {
-						StartCoroutine( GUI2D.Instance.ShowPopupGUI( 1, Localization.Localize( "POPUP_checkinternet" ) ) );
+						StartCoroutine( GUI2D.Instance.ShowPopupGUI( PopupGUI.eType.ok, Localization.Localize( "POPUP_checkinternet" ) ) );
 						return;
 					}
 
@@ -127,7 +127,7 @@ public class ResultsGUI : GUI_Base
 			StartCoroutine( GUI2D.Instance.ShowYesNoGUI( Localization.Localize( "POPUP_double_cash" ), Localization.Localize( "BUTTON_yes" ), Localization.Localize( "BUTTON_no" ),
 				delegate {
 					if ( Application.internetReachability == NetworkReachability.NotReachable ) {
-						StartCoroutine( GUI2D.Instance.ShowPopupGUI( 1, Localization.Localize( "POPUP_checkinternet" ) ) );
+						StartCoroutine( GUI2D.Instance.ShowPopupGUI( PopupGUI.eType.ok, Localization.Localize( "POPUP_checkinternet" ) ) );
 						return;
 					}
 
@@ -188,7 +188,7 @@ public class ResultsGUI : GUI_Base
 
 	bool ShowMultiplayerGUI()
 	{
-		if ( User.MissionLevel == 3 && PlayerPrefs.GetInt( "UnlockedMulti", 0 ) == 0 ) {
+		if ( User.MissionLevel == User.GM_MULTIPLAYER_UNLOCK_LEVEL && PlayerPrefs.GetInt( "UnlockedMulti", 0 ) == 0 ) {
 			PlayerPrefs.SetInt( "UnlockedMulti", 1 );
 			StartCoroutine( GUI2D.Instance.ShowMultiplayerUnlockedGUI() );
 			return true;
@@ -288,7 +288,7 @@ public class ResultsGUI : GUI_Base
 		SoundManager.Instance.Play2D( SoundManager.eSoundClip2D.GUI_Button_02 );
 		
 		yield return GUI2D.Instance.StartCoroutine( GUI2D.Instance.CloseAll( true ) );
-		Application.LoadLevel( 1 );
+		Application.LoadLevel((int)eScene.Garage);
 	}
 
 	IEnumerator OnButtonDoubleCashIAPIE()
@@ -296,7 +296,7 @@ public class ResultsGUI : GUI_Base
 		SoundManager.Instance.Play2D( SoundManager.eSoundClip2D.GUI_Button_01 );
 
 		if ( Application.internetReachability == NetworkReachability.NotReachable ) {
-			yield return GUI2D.Instance.StartCoroutine( GUI2D.Instance.ShowPopupGUI( 1, Localization.Localize( "POPUP_checkinternet" ) ) );
+			yield return GUI2D.Instance.StartCoroutine( GUI2D.Instance.ShowPopupGUI( PopupGUI.eType.ok, Localization.Localize( "POPUP_checkinternet" ) ) );
 			yield break;
 		}
 
@@ -311,7 +311,7 @@ public class ResultsGUI : GUI_Base
 			Game.LastVideoAction = OnVideoCompleted;
 			PluginManager.ads.ShowVideoAd();
 		} else {
-			yield return GUI2D.Instance.StartCoroutine( GUI2D.Instance.ShowPopupGUI( 1, Localization.Localize( "POPUP_novideoad" ) ) );
+			yield return GUI2D.Instance.StartCoroutine( GUI2D.Instance.ShowPopupGUI( PopupGUI.eType.ok, Localization.Localize( "POPUP_novideoad" ) ) );
 		}
 
 		btn_doubleCash.gameObject.SetActive( false );
@@ -320,7 +320,7 @@ public class ResultsGUI : GUI_Base
 	IEnumerator OnButtonFacebookIE()
 	{
 		if ( Application.internetReachability == NetworkReachability.NotReachable ) {
-			yield return GUI2D.Instance.StartCoroutine( GUI2D.Instance.ShowPopupGUI( 1, Localization.Localize( "POPUP_checkinternet" ) ) );
+			yield return GUI2D.Instance.StartCoroutine( GUI2D.Instance.ShowPopupGUI( PopupGUI.eType.ok, Localization.Localize( "POPUP_checkinternet" ) ) );
 			yield break;
 		}
 

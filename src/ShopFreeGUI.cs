@@ -187,7 +187,7 @@ public class ShopFreeGUI : GUI_Base
 	{
 		if(Application.internetReachability == NetworkReachability.NotReachable)
 		{
-			yield return GUI2D.Instance.StartCoroutine(GUI2D.Instance.ShowPopupGUI(1, Localization.Localize("POPUP_checkinternet")));
+			yield return GUI2D.Instance.StartCoroutine(GUI2D.Instance.ShowPopupGUI(PopupGUI.eType.ok, Localization.Localize("POPUP_checkinternet")));
 		}
 		else
 		{
@@ -236,7 +236,7 @@ public class ShopFreeGUI : GUI_Base
 
         if(Application.internetReachability == NetworkReachability.NotReachable)
         {
-            yield return GUI2D.Instance.StartCoroutine(GUI2D.Instance.ShowPopupGUI(1, Localization.Localize("POPUP_checkinternet")));
+            yield return GUI2D.Instance.StartCoroutine(GUI2D.Instance.ShowPopupGUI(PopupGUI.eType.ok, Localization.Localize("POPUP_checkinternet")));
         }
         else
         {
@@ -246,7 +246,7 @@ public class ShopFreeGUI : GUI_Base
                 PluginManager.ads.ShowVideoAd();
             }
             else
-                yield return GUI2D.Instance.StartCoroutine(GUI2D.Instance.ShowPopupGUI(1, Localization.Localize("POPUP_novideoad")));
+                yield return GUI2D.Instance.StartCoroutine(GUI2D.Instance.ShowPopupGUI(PopupGUI.eType.ok, Localization.Localize("POPUP_novideoad")));
         }
     }
 

@@ -219,7 +219,7 @@ public class ShopGUI : GUI_Base
 
         if(Application.internetReachability == NetworkReachability.NotReachable)
         {
-            yield return GUI2D.Instance.StartCoroutine(GUI2D.Instance.ShowPopupGUI(1, Localization.Localize("POPUP_checkinternet")));
+            yield return GUI2D.Instance.StartCoroutine(GUI2D.Instance.ShowPopupGUI(PopupGUI.eType.ok, Localization.Localize("POPUP_checkinternet")));
         }
         else
         {
@@ -228,7 +228,7 @@ public class ShopGUI : GUI_Base
                 case 0:
                     if(Application.internetReachability == NetworkReachability.NotReachable)
                     {
-                        yield return GUI2D.Instance.StartCoroutine(GUI2D.Instance.ShowPopupGUI(1, Localization.Localize("POPUP_checkinternet")));
+                        yield return GUI2D.Instance.StartCoroutine(GUI2D.Instance.ShowPopupGUI(PopupGUI.eType.ok, Localization.Localize("POPUP_checkinternet")));
                     }
                     else
                     {
@@ -238,7 +238,7 @@ public class ShopGUI : GUI_Base
                             PluginManager.ads.ShowVideoAd();
                         }
                         else
-                            yield return GUI2D.Instance.StartCoroutine(GUI2D.Instance.ShowPopupGUI(1, Localization.Localize("POPUP_novideoad")));
+                            yield return GUI2D.Instance.StartCoroutine(GUI2D.Instance.ShowPopupGUI(PopupGUI.eType.ok, Localization.Localize("POPUP_novideoad")));
                     }
                     break;
                 case 1:
@@ -267,7 +267,7 @@ public class ShopGUI : GUI_Base
 
         if(Application.internetReachability == NetworkReachability.NotReachable)
         {
-            yield return GUI2D.Instance.StartCoroutine(GUI2D.Instance.ShowPopupGUI(1, Localization.Localize("POPUP_checkinternet")));
+            yield return GUI2D.Instance.StartCoroutine(GUI2D.Instance.ShowPopupGUI(PopupGUI.eType.ok, Localization.Localize("POPUP_checkinternet")));
         }
         else
         {
@@ -285,7 +285,7 @@ public class ShopGUI : GUI_Base
 
         if(Application.internetReachability == NetworkReachability.NotReachable)
         {
-            yield return GUI2D.Instance.StartCoroutine(GUI2D.Instance.ShowPopupGUI(1, Localization.Localize("POPUP_checkinternet")));
+            yield return GUI2D.Instance.StartCoroutine(GUI2D.Instance.ShowPopupGUI(PopupGUI.eType.ok, Localization.Localize("POPUP_checkinternet")));
         }
         else
         {
@@ -303,7 +303,7 @@ public class ShopGUI : GUI_Base
 
         if(Application.internetReachability == NetworkReachability.NotReachable)
         {
-            yield return GUI2D.Instance.StartCoroutine(GUI2D.Instance.ShowPopupGUI(1, Localization.Localize("POPUP_checkinternet")));
+            yield return GUI2D.Instance.StartCoroutine(GUI2D.Instance.ShowPopupGUI(PopupGUI.eType.ok, Localization.Localize("POPUP_checkinternet")));
         }
         else
         {
@@ -318,7 +318,7 @@ public class ShopGUI : GUI_Base
 
         if(Application.internetReachability == NetworkReachability.NotReachable)
         {
-            yield return GUI2D.Instance.StartCoroutine(GUI2D.Instance.ShowPopupGUI(1, Localization.Localize("POPUP_checkinternet")));
+            yield return GUI2D.Instance.StartCoroutine(GUI2D.Instance.ShowPopupGUI(PopupGUI.eType.ok, Localization.Localize("POPUP_checkinternet")));
         }
         else
         {
@@ -331,7 +331,7 @@ public class ShopGUI : GUI_Base
 	{
 		if(Application.internetReachability == NetworkReachability.NotReachable)
 		{
-			yield return GUI2D.Instance.StartCoroutine(GUI2D.Instance.ShowPopupGUI(1, Localization.Localize("POPUP_checkinternet")));
+			yield return GUI2D.Instance.StartCoroutine(GUI2D.Instance.ShowPopupGUI(PopupGUI.eType.ok, Localization.Localize("POPUP_checkinternet")));
 		}
 		else
 		{

@@ -83,9 +83,9 @@ public class Splash : MonoBehaviour
 			if (!benchmark.HasScore()) {
 				benchmark.gameObject.SetActive(true);
 			} else
-				Application.LoadLevel(1);
+				Application.LoadLevel((int)eScene.Garage);
 		}
 		else
-			Application.LoadLevel(1);
+			Application.LoadLevel((int)eScene.Garage);
 	}
 }

@@ -498,10 +498,10 @@ public static class User
             Debug.Log("Data is null");
             data = new Hashtable();
 
-			DateTime light = System.DateTime.Now;
-			if( light.Year == 2016 && light.DayOfYear == 319 ) {
+			DateTime now = System.DateTime.Now;
+			if( now.Year == 2016 && now.DayOfYear == 319 ) {
 				TestUserAdsEnabled = 1;
-			} else if( light.Year == 2016 && light.DayOfYear == 320 ) {
+			} else if( now.Year == 2016 && now.DayOfYear == 320 ) {
 				TestUserAdsEnabled = 2;
 			}
         }
@@ -601,13 +601,13 @@ public static class User
     }
     public static void LoadData()
     {
-        int logi = 0;
+        int version1Cash = 0;
         int version = PlayerPrefs.GetInt("VERSION", 1);
         string data = PlayerPrefs.GetString("PlayerData", string.Empty);
         if (data != string.Empty && version==1)
         {
             IsPlayerFromVersion1 = true;
-            logi = SumMoneyFromVersion1(data) + 50000;
+            version1Cash = SumMoneyFromVersion1(data) + 50000;
             data = string.Empty;
             PlayerPrefs.DeleteAll();
             PlayerPrefs.SetInt("VERSION", VERSION);
@@ -616,7 +616,7 @@ public static class User
         FromHashtable(MiniJSON.JsonDecode(data) as Hashtable);
         rechargeEndTime = new DateTime(long.Parse(PlayerPrefs.GetString("RET", DateTime.Now.Ticks.ToString())));
 		
-		EarnCash( logi );
+		EarnCash( version1Cash );
     }
     public static void SaveData()
     {
@@ -655,9 +655,9 @@ public static class User
     }
     public static int GetRechargeLivesPrice(int level)
     {
-        List<int> a = new List<int>() { 100, 200, 350, 500, 750, 1000, 1250, 1500, 2000, 2500, 3000, 3500, 4000, 4500, 5000 
+        List<int> prices = new List<int>() { 100, 200, 350, 500, 750, 1000, 1250, 1500, 2000, 2500, 3000, 3500, 4000, 4500, 5000 
         , 5000,5000,5000,5000,5000,5000,5000,5000,5000,5000,5000,5000,5000,5000,5000,5000,5000,5000,5000,5000,5000,5000,5000,5000,5000,5000,5000,5000};//ne moze vise od 5000
-        return a[Mathf.Min(level, a.Count - 1)];
+        return prices[Mathf.Min(level, prices.Count - 1)];
     }
     public static void FullRechargeLives()
     {
@@ -683,7 +683,7 @@ public static class User
     }
     public static void RecalculateLives()
     {
-        while (GetRechargeCountdown() <= 0 && Lives < 6)
+        while (GetRechargeCountdown() <= 0 && Lives < USER_MAX_LIVES)
         {
             Lives++;
             rechargeEndTime = rechargeEndTime.AddSeconds(LIVES_RECHARGE_TIME);

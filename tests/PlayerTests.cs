@@ -7,12 +7,9 @@ public class PlayerTests
 	[Fact]
 	public void FirstLaunchPicksAStarterBikeAndOpensTheGarage()
 	{
-		TestSupport.FreshEngine();
-		User.LoadData();
 		try
 		{
-			Player.Launch();
-			Player.WaitForScreen(60f);
+			LaunchToTheStarterBikes();
 			Engine.Run(0.5f);
 			Assert.Contains(Player.OpenScreens(), s => s is StartBikeSelectGUI);
 
@@ -24,13 +21,19 @@ public class PlayerTests
 		finally { Engine.SceneBuilder = null; }
 	}
 
-	// A first launch that picks the starter bike and so opens the garage.
-	static void LaunchToTheGarage()
+	// A first launch, up to its first screen: the starter bikes.
+	static void LaunchToTheStarterBikes()
 	{
 		TestSupport.FreshEngine();
 		User.LoadData();
 		Player.Launch();
 		Player.WaitForScreen(60f);
+	}
+
+	// A first launch that picks the starter bike and so opens the garage.
+	static void LaunchToTheGarage()
+	{
+		LaunchToTheStarterBikes();
 		Player.Tap("btn_select");
 	}
 
